@@ -1,0 +1,9 @@
+using UnityEngine;
+using System;
+
+public class GAIronSourceIntegration
+{
+	public static void ListenForImpressions (Action<string> callback)
+	{
+	}
+}

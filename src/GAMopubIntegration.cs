@@ -1,0 +1,9 @@
+using UnityEngine;
+using System;
+
+public class GAMopubIntegration
+{
+	public static void ListenForImpressions (Action<string> callback)
+	{
+	}
+}

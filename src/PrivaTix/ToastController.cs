@@ -1,0 +1,11 @@
+namespace PrivaTix
+{
+    public class ToastController
+    {
+        public static void ShowToast(string message)
+        {
+            Toast.Message = message;
+            TTWindowController.ShowPopupView(TTViewNameConst.TT_TOAST);
+        }
+    }
+}

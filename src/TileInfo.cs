@@ -1,0 +1,13 @@
+using UnityEngine;
+
+
+public class TileInfo 
+{
+
+    public int emojiPackageIndex;
+    public int emojiIndex;
+
+
+    public Transform tileTrans;
+
+}
