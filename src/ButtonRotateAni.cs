@@ -3,7 +3,6 @@
  * Z in 0.5 s, springs back with an elastic ease in 1 s, waits 1 s, then repeats.
  */
 using DG.Tweening;
-using DG.Tweening.Plugins.Core.PathCore;
 using UnityEngine;
 using UnityEngine.UI;
 

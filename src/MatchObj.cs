@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using Lean.Pool;
-using RDSDK;
 
 
 public class MatchObj : MonoBehaviour

@@ -5,7 +5,6 @@
  */
 using BrameTo;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 public class TTEmojiPackageController : Singleton<TTEmojiPackageController>
 {

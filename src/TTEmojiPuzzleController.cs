@@ -327,7 +327,7 @@ public class TTEmojiPuzzleController : Singleton<TTEmojiPuzzleController>
             return;
         }
 
-        GameObject lineObj = Instantiate(Resources.Load(@"Prefabs/View/EmojiPuzzleView/Line")) as GameObject;
+        GameObject lineObj = UnityEngine.Object.Instantiate(Resources.Load(@"Prefabs/View/EmojiPuzzleView/Line")) as GameObject;
         lineObj.transform.SetParent(mParent.Find("Lines"));
         LineRenderer lr = lineObj.transform.GetComponent<LineRenderer>();
         lr.numCapVertices = 5;
@@ -356,13 +356,13 @@ public class TTEmojiPuzzleController : Singleton<TTEmojiPuzzleController>
         LineData sameEnd = mLineList.Find(c => c.endPoint == data.endPoint);
         if (mLineList.Contains(sameEnd))
         {
-            Destroy(sameEnd.line.gameObject);
+            UnityEngine.Object.Destroy(sameEnd.line.gameObject);
             mLineList.Remove(sameEnd);
         }
         LineData sameStart = mLineList.Find(c => c.startPoint == data.startPoint);
         if (mLineList.Contains(sameStart))
         {
-            Destroy(sameStart.line.gameObject);
+            UnityEngine.Object.Destroy(sameStart.line.gameObject);
             mLineList.Remove(sameStart);
         }
 
@@ -387,7 +387,7 @@ public class TTEmojiPuzzleController : Singleton<TTEmojiPuzzleController>
         LineData sameStart = mLineList.Find(c => c.startPoint == startPoint);
         if (mLineList.Contains(sameStart))
         {
-            Destroy(sameStart.line.gameObject);
+            UnityEngine.Object.Destroy(sameStart.line.gameObject);
             mLineList.Remove(mLineList.Find(c => c.startPoint == startPoint));
         }
     }
@@ -396,14 +396,14 @@ public class TTEmojiPuzzleController : Singleton<TTEmojiPuzzleController>
         LineData sameEnd = mLineList.Find(c => c.endPoint == endPoint);
         if (mLineList.Contains(sameEnd))
         {
-            Destroy(sameEnd.line.gameObject);
+            UnityEngine.Object.Destroy(sameEnd.line.gameObject);
             mLineList.Remove(sameEnd);
         }
     }
 
     private void InitFreeLine()
     {
-        mFreeLine = Instantiate(Resources.Load(@"Prefabs/View/EmojiPuzzleView/Line")) as GameObject;
+        mFreeLine = UnityEngine.Object.Instantiate(Resources.Load(@"Prefabs/View/EmojiPuzzleView/Line")) as GameObject;
         mFreeLine.transform.SetParent(mParent.Find("Lines"));
         LineRenderer lr = mFreeLine.transform.GetComponent<LineRenderer>();
         lr.numCapVertices = 5;
@@ -497,12 +497,12 @@ public class TTEmojiPuzzleController : Singleton<TTEmojiPuzzleController>
         Transform tilesCanvas = mParent.Find("TilesCanvas");
         for (int i = 0; i < lineCanvas.childCount; i++)
         {
-            Destroy(lineCanvas.GetChild(i).gameObject);
+            UnityEngine.Object.Destroy(lineCanvas.GetChild(i).gameObject);
         }
 
         for (int i = 0; i < tilesCanvas.childCount; i++)
         {
-            Destroy(tilesCanvas.GetChild(i).gameObject);
+            UnityEngine.Object.Destroy(tilesCanvas.GetChild(i).gameObject);
         }
     }
 
@@ -551,7 +551,7 @@ public class TTEmojiPuzzleController : Singleton<TTEmojiPuzzleController>
 
         foreach (MatchGameObj matchGameObj in mMatchGameObjList)
         {
-            GameObject obj = Instantiate(Resources.Load(@"Prefabs/View/EmojiPuzzleView/MatchObj")) as GameObject;
+            GameObject obj = UnityEngine.Object.Instantiate(Resources.Load(@"Prefabs/View/EmojiPuzzleView/MatchObj")) as GameObject;
             Transform objTransform = obj.transform;
             objTransform.SetParent(parent.Find("TilesCanvas"));
             objTransform.localScale = Vector3.one;

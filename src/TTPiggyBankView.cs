@@ -2,7 +2,6 @@ using DG.Tweening;
 using I2.Loc;
 using BrameTo;
 using BranoLio;
-using TinyTeam.UI;
 using TMPro;
 using PrivaTix;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using DG.Tweening;
 using BrameTo;
-using TinyTeam.UI;
 using TMPro;
 using PrivaTix;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using DG.Tweening;
 using BrameTo;
 using SuperScrollView;
-using TinyTeam.UI;
 using TMPro;
 using PrivaTix;
 using UnityEngine;

@@ -67,7 +67,7 @@ public class TTVideoCoinView : MonoBehaviour
 						{
 							TextMeshProUGUI text = transform.Find("Bg/Content/balanceButton/balance_text").GetComponent<TextMeshProUGUI>();
 							Transform target = transform.Find("Bg/Content/balanceButton/coin_img");
-							CoinAnimationController.CoinFlyAnim(text, target, v3, Singleton<TTUserDataController>.Instance.UserBackPackData.UserCoin);
+							CoinAnimationController.CoinFlyAnim(text, target, v3, Singleton<TTUserDataController>.Instance.UserBackPackData.UserCoin, 0);
 						}
 						TTWindowController.CloseView(TTViewNameConst.TT_VIDEO_COIN_VIEW);
 					});

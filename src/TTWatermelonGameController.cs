@@ -457,7 +457,7 @@ public class TTWatermelonGameController : Singleton<TTWatermelonGameController>
         Transform content = mWatermelonTrans.parent;
         var curCountText = content.Find("BalanceBg/CoinCount").GetComponent<TMPro.TextMeshProUGUI>();
         var coinIcon = content.Find("BalanceBg/CoinIcon");
-        BrameTo.CoinAnimationController.CoinFlyAnim(curCountText, coinIcon, pos, curCoin);
+        BrameTo.CoinAnimationController.CoinFlyAnim(curCountText, coinIcon, pos, curCoin, 0);
 
         curCoin += 1;
         RefreshViewCoin();

@@ -78,7 +78,7 @@ namespace PrivaTix
 					if (homeViewTrans != null) {
 						var coinText = homeViewTrans.Find ("Bg/Content/balanceButton/balance_text").GetComponent<TextMeshProUGUI> ();
 						var coinIcon = homeViewTrans.Find ("Bg/Content/balanceButton/coin_img");
-						CoinAnimationController.CoinFlyAnim (coinText, coinIcon, endPosition, TTUserDataController.Instance.UserBackPackData.UserCoin);
+						CoinAnimationController.CoinFlyAnim (coinText, coinIcon, endPosition, TTUserDataController.Instance.UserBackPackData.UserCoin, 0);
 					}
 
 					TTWindowController.CloseView(TTViewNameConst.TT_GET_DAILY_BONUS_VIEW);

@@ -2,7 +2,6 @@ using UnityEngine;
 using BrameTo;
 using BranoLio;
 
-using ES3Internal;
 
 namespace PrivaTix
 {

@@ -4,7 +4,6 @@ using SuperScrollView;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 
 namespace PrivaTix.GameView
 {

@@ -3,7 +3,6 @@ using SuperScrollView;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 using DG.Tweening;
 
 namespace PrivaTix.GameView

@@ -1,14 +1,11 @@
 using System.Collections.Generic;
 using DG.Tweening;
-using EasyMobile;
 using I2.Loc;
 using SuperScrollView;
 using TMPro;
-using Tuntenfisch.LayoutElements;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 
 namespace PrivaTix.GameView
 {

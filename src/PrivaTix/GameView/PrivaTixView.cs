@@ -1,5 +1,4 @@
 using BrameTo;
-using PrivaTix.HelpView;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -7,7 +7,6 @@ using PrivaTix.GameView;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 
 namespace PrivaTix.VideoView
 {

@@ -1,0 +1,10 @@
+/*
+ * The mini-games of the playground; TTPlaygroundController keeps the one being played.
+ */
+public enum TinyGameType
+{
+    LinkUp,
+    Zuma,
+    Klotski,
+    Watermelon
+}

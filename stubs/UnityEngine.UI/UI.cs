@@ -1,0 +1,154 @@
+// Stand-in for Unity UI (UnityEngine.UI), UnityEngine.Events and UnityEngine.EventSystems: the UI
+// components hold their state (sprite, colour, fill, interactable); Button.onClick is a UnityEvent
+// whose Invoke calls its listeners. Nothing is drawn.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+
+namespace UnityEngine.UI
+{
+    public enum CanvasUpdate
+    {
+        Prelayout,
+        Layout,
+        PostLayout,
+        PreRender,
+        LatePreRender
+    }
+
+    public abstract class Graphic : MonoBehaviour
+    {
+        [SerializeField] private Color m_Color = Color.white;
+
+        public Color color
+        {
+            get => m_Color;
+            set => m_Color = value;
+        }
+
+        public virtual void Rebuild(CanvasUpdate update) { }
+
+        // The art is missing, so a sprite has no native size: the rectangle keeps its size.
+        public void SetNativeSize() { }
+    }
+
+    public class Image : Graphic
+    {
+        [SerializeField] private Sprite m_Sprite;
+        [SerializeField] private float m_FillAmount = 1f;
+
+        public Sprite sprite
+        {
+            get => m_Sprite;
+            set => m_Sprite = value;
+        }
+
+        public float fillAmount
+        {
+            get => m_FillAmount;
+            set => m_FillAmount = Mathf.Clamp01(value);
+        }
+    }
+
+    public class Selectable : MonoBehaviour
+    {
+        [SerializeField] private bool m_Interactable = true;
+
+        public bool interactable
+        {
+            get => m_Interactable;
+            set => m_Interactable = value;
+        }
+    }
+
+    public class Button : Selectable
+    {
+        public class ButtonClickedEvent : UnityEvent
+        {
+        }
+
+        [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+
+        public ButtonClickedEvent onClick => m_OnClick;
+    }
+
+    public class CanvasScaler : MonoBehaviour
+    {
+        public enum ScaleMode
+        {
+            ConstantPixelSize,
+            ScaleWithScreenSize
+        }
+
+        public enum ScreenMatchMode
+        {
+            MatchWidthOrHeight,
+            Expand
+        }
+
+        public ScaleMode uiScaleMode;
+        public Vector2 referenceResolution = new Vector2(800f, 600f);
+        public ScreenMatchMode screenMatchMode;
+        public float matchWidthOrHeight;
+    }
+
+    public class GraphicRaycaster : MonoBehaviour
+    {
+    }
+
+    public interface ICanvasRaycastFilter
+    {
+        bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera);
+    }
+}
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    public abstract class UnityEventBase
+    {
+        public abstract void RemoveAllListeners();
+    }
+
+    public class UnityEvent : UnityEventBase
+    {
+        private readonly List<UnityAction> mListeners = new List<UnityAction>();
+
+        public void AddListener(UnityAction call) => mListeners.Add(call);
+        public override void RemoveAllListeners() => mListeners.Clear();
+
+        public void Invoke()
+        {
+            foreach (var listener in mListeners.ToArray()) listener();
+        }
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public class PointerEventData
+    {
+        public Vector2 position;
+    }
+
+    public interface IPointerClickHandler
+    {
+        void OnPointerClick(PointerEventData eventData);
+    }
+
+    public interface IPointerDownHandler
+    {
+        void OnPointerDown(PointerEventData eventData);
+    }
+
+    public interface IPointerUpHandler
+    {
+        void OnPointerUp(PointerEventData eventData);
+    }
+
+    // Routes pointer events to entries wired in the editor; here it is only switched on and off.
+    public class EventTrigger : MonoBehaviour
+    {
+    }
+}
