@@ -53,6 +53,13 @@ public static class TestGame
 
     public static void Press(GameObject root, string path) => root.transform.Find(path).GetComponent<Button>().onClick.Invoke();
 
+    // The message of the toast on screen, or null.
+    public static string ToastText()
+    {
+        var toast = View(TTViewNameConst.TT_TOAST);
+        return toast ? Text(toast, "mMessageTxt") : null;
+    }
+
     public static T Get<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();
 
     // Runs a type's static initializer again (reflection alone won't call it a second time).

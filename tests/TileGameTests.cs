@@ -1,0 +1,427 @@
+using System.Collections.Generic;
+using System.Linq;
+using BrameTo;
+using PrivaTix;
+using SuperScrollView;
+using UnityEngine;
+using Xunit;
+
+public class TileGameTests
+{
+    private static TTUserDataController Data => Singleton<TTUserDataController>.Instance;
+
+    // The stack bar sits at y = -600 on the game canvas; the board is above it.
+    private static List<TTEmojiTile> Board() =>
+        GameObject.Find("mTilesGameCanvas").GetComponentsInChildren<TTEmojiTile>()
+            .Where(t => t.transform.localPosition.y > -500).ToList();
+
+    private static List<TTEmojiTile> Stack() =>
+        GameObject.Find("mTilesGameCanvas").GetComponentsInChildren<TTEmojiTile>()
+            .Where(t => t.transform.localPosition.y <= -500).OrderBy(t => t.transform.localPosition.x).ToList();
+
+    private static List<TTEmojiTile> Uncovered() => Board().Where(t => !t.GetImgMask().gameObject.activeSelf).ToList();
+
+    private static void Tap(TTEmojiTile tile)
+    {
+        tile.SendMessage("OnMouseUpAsButton");
+        TestGame.Run(1f);
+    }
+
+    private static GameObject Button(string name) => GameObject.Find(name);
+
+    // A fresh start at that level, tutorials done, the level started from Home.
+    private static void PlayLevel(int level, int coins = 0)
+    {
+        TestGame.Start();
+        Data.UserLevelData.MaxUnlockLevel = level;
+        Data.UserLevelData.CurrentLevel = level;
+        Data.UserLevelData.TutorialStep = 5;
+        Data.UserBackPackData.UserCoin = coins;
+        Data.SaveData();
+        TestGame.Restart();
+        PlayFromHome();
+    }
+
+    // Home's Play, then Start on the start-game view.
+    private static void PlayFromHome()
+    {
+        TestGame.Press(TestGame.View(TTViewNameConst.TT_HOME_VIEW), "mStartGameButton");
+        TestGame.Run(1.5f);
+        TestGame.Press(TestGame.View(TTViewNameConst.TT_START_GAME_VIEW), "mStartGameButton");
+        TestGame.Run(3f);
+    }
+
+    // Taps tiles that complete triples first, until the board is empty (or one triple is made).
+    private static void Win(bool oneTriple = false)
+    {
+        int triples = Data.UserLevelData.TripleTilesRemovedCount;
+        for (int i = 0; i < 200 && Board().Count > 0; i++)
+        {
+            if (oneTriple && Data.UserLevelData.TripleTilesRemovedCount > triples) return;
+            var names = Stack().Select(t => t.GetName()).ToList();
+            var open = Uncovered();
+            // A kind that can make a triple now comes first, the one nearest to it first.
+            int InStack(TTEmojiTile t) => names.Count(n => n == t.GetName());
+            int Open(TTEmojiTile t) => open.Count(o => o.GetName() == t.GetName());
+            var best = open.OrderByDescending(t => InStack(t) + Open(t) >= 3 ? 1 : 0).ThenByDescending(InStack).ThenByDescending(Open).First();
+            // Near a full stack with no triple in reach, a hint (from level 5) finishes one.
+            if (InStack(best) + Open(best) < 3 && names.Count >= 5 && Data.UserLevelData.CurrentLevel >= 5 && Data.UserBackPackData.ItemHintCount > 0)
+            {
+                Button("HintButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                TestGame.Run(1.5f);
+                continue;
+            }
+            Tap(best);
+        }
+        TestGame.Run(1f);
+    }
+
+    // Taps tiles of kinds that the stack holds fewer than two of, until the stack holds that many
+    // tiles or the level fails.
+    private static void Lose(int tiles = 8)
+    {
+        for (int i = 0; i < 50 && Stack().Count < tiles && TestGame.View(TTViewNameConst.TT_LEVEL_FAILED_VIEW) == null; i++)
+        {
+            var names = Stack().Select(t => t.GetName()).ToList();
+            Tap(Uncovered().OrderBy(t => names.Count(n => n == t.GetName())).First());
+        }
+        TestGame.Run(1f);
+    }
+
+    // J03: Play deals the level's JSON into layers that fly in; then the uncovered tiles can be tapped.
+    [Fact]
+    public void PlayDealsTheLevelFromHome()
+    {
+        TestGame.Start();
+        PlayFromHome();
+
+        Assert.Null(TestGame.View(TTViewNameConst.TT_HOME_VIEW));
+        var level = TTLevelConfig.LoadFromJson("Level_1");
+        Assert.Equal(level.amounts.Sum(a => a.count), Board().Count);
+        Assert.NotEmpty(Uncovered());
+        Assert.True(Uncovered().Count < Board().Count);
+        Assert.Equal("LevelNum1", Button("mGameLevelName").GetComponent<TMPro.TextMeshProUGUI>().text);
+    }
+
+    // J04: one item per viewable level, locked beyond the highest unlocked; only unlocked ones start.
+    [Fact]
+    public void LevelListStartsOnlyUnlockedLevels()
+    {
+        TestGame.Start();
+        Data.UserLevelData.MaxUnlockLevel = 2;
+        Data.UserLevelData.LevelStars[1] = 2;
+        TestGame.Press(TestGame.View(TTViewNameConst.TT_HOME_VIEW), "mGameLevelSelectButton");
+        TestGame.Run(0.5f);
+
+        var list = TestGame.View(TTViewNameConst.TT_LEVEL_VIEW);
+        var items = list.transform.Find("mScrollRect/Viewport/Content").GetComponentsInChildren<TTLevel>();
+        Assert.Equal(Singleton<TTLevelController>.Instance.GetLevelSummary().TotalViewableCount, items.Length);
+        Assert.True(items[0].transform.Find("mStar2").gameObject.activeSelf);
+        Assert.False(items[0].transform.Find("mStar3").gameObject.activeSelf);
+        Assert.True(items[2].transform.Find("mLock").gameObject.activeSelf);
+        Assert.Equal("2/3000", TestGame.Text(list, "mStarProgress/StarText"));
+
+        TestGame.Press(items[2].gameObject, "mButton");
+        TestGame.Run(0.5f);
+        Assert.NotNull(TestGame.View(TTViewNameConst.TT_LEVEL_VIEW));
+
+        TestGame.Press(items[1].gameObject, "mButton");
+        TestGame.Run(3f);
+        Assert.Null(TestGame.View(TTViewNameConst.TT_LEVEL_VIEW));
+        Assert.Equal(2, Data.UserLevelData.CurrentLevel);
+        Assert.Equal(TTLevelConfig.LoadFromJson("Level_2").amounts.Sum(a => a.count), Board().Count);
+    }
+
+    // J05: only uncovered tiles move; a tile lands next to its like; three alike vanish.
+    [Fact]
+    public void TappedTilesGroupInTheStackAndTriplesVanish()
+    {
+        PlayLevel(2);
+        Tap(Board().First(t => t.GetImgMask().gameObject.activeSelf));
+        Assert.Empty(Stack());
+
+        int tiles = Board().Count;
+        while (Data.UserLevelData.TripleTilesRemovedCount == 0)
+        {
+            var names = Stack().Select(t => t.GetName()).ToList();
+            var tile = Uncovered().OrderBy(t => names.Contains(t.GetName()) ? 0 : 1).ThenBy(t => t.GetName() == names.LastOrDefault() ? 1 : 0).First();
+            Tap(tile);
+            names = Stack().Select(t => t.GetName()).ToList();
+            Assert.Equal(names.Distinct().SelectMany(n => names.Where(m => m == n)), names);
+        }
+        Assert.All(Stack().GroupBy(t => t.GetName()), g => Assert.True(g.Count() < 3));
+        Assert.Equal(tiles - 3 - Stack().Count, Board().Count);
+    }
+
+    // J06: an empty board and stack open the finish view; the level and the highest level go up and are saved.
+    [Fact]
+    public void WinningOpensTheFinishViewAndSavesTheNextLevel()
+    {
+        TestGame.Start();
+        PlayFromHome();
+        TestGame.Press(TestGame.View(TTViewNameConst.TT_TUTORIAL_VIEW), "mCloseButton");
+        TestGame.Run(0.5f);
+        Win();
+
+        var finish = TestGame.View(TTViewNameConst.TT_LEVEL_FINISH_VIEW);
+        Assert.NotNull(finish);
+        Assert.Equal("LevelNum1", TestGame.Text(finish, "mLevelText"));
+        Assert.True(finish.transform.Find("mStar3").gameObject.activeSelf);
+        Assert.Equal(3, Data.UserLevelData.LevelStars[1]);
+
+        TestGame.Press(finish, "mVideoButton");
+        TestGame.Run(0.1f);
+        Assert.Equal(100, Data.UserBackPackData.UserCoin);
+
+        TestGame.Restart();
+        Assert.Equal(2, Data.UserLevelData.CurrentLevel);
+        Assert.Equal(2, Data.UserLevelData.MaxUnlockLevel);
+        Assert.Equal(100, Data.UserBackPackData.UserCoin);
+        Assert.Equal("LevelNum2", TestGame.Text(TestGame.View(TTViewNameConst.TT_HOME_VIEW), "mGameLevelText"));
+    }
+
+    // J06: the finish view's Continue goes on to the next level; after level 10 a package unlocks.
+    [Fact]
+    public void FinishViewContinuesAndUnlocksAPackageAfterLevelTen()
+    {
+        PlayLevel(10);
+        Win();
+        var finish = TestGame.View(TTViewNameConst.TT_LEVEL_FINISH_VIEW);
+        Assert.NotNull(finish);
+        Assert.True(Singleton<TTEmojiPackageController>.Instance.IsEmojiPackageUnlockByName("fruits"));
+
+        TestGame.Press(finish, "mContinueButton");
+        TestGame.Run(1.5f);
+        TestGame.Press(TestGame.View(TTViewNameConst.TT_START_GAME_VIEW), "mStartGameButton");
+        TestGame.Run(3f);
+        Assert.Equal(11, Data.UserLevelData.CurrentLevel);
+        Assert.NotEmpty(Board());
+
+        Win();
+        TestGame.Press(TestGame.View(TTViewNameConst.TT_LEVEL_FINISH_VIEW), "mHomeButton");
+        TestGame.Run(0.5f);
+        Assert.NotNull(TestGame.View(TTViewNameConst.TT_HOME_VIEW));
+    }
+
+    // J07: a full stack without a triple opens the failed view; revive sends three tiles back.
+    [Fact]
+    public void FullStackFailsAndAVideoRevives()
+    {
+        PlayLevel(3);
+        Lose();
+        var failed = TestGame.View(TTViewNameConst.TT_LEVEL_FAILED_VIEW);
+        Assert.NotNull(failed);
+        Assert.Equal("0.00%", TestGame.Text(failed, "mProgressText"));
+        Assert.Equal(7, Stack().Count);
+
+        TestGame.Press(failed, "mRetryButton");
+        TestGame.Run(3f);
+        Assert.Null(TestGame.View(TTViewNameConst.TT_LEVEL_FAILED_VIEW));
+        Assert.Equal(4, Stack().Count);
+        Assert.NotEmpty(Uncovered());
+    }
+
+    // J07: Close restarts the level and goes Home; Restart goes to the start-game view.
+    [Fact]
+    public void FailedViewClosesToHomeAndRestarts()
+    {
+        PlayLevel(3);
+        Lose();
+        TestGame.Run(3f);
+        TestGame.Press(TestGame.View(TTViewNameConst.TT_LEVEL_FAILED_VIEW), "mCloseButton");
+        TestGame.Run(3f);
+        Assert.NotNull(TestGame.View(TTViewNameConst.TT_HOME_VIEW));
+        Assert.Empty(Stack());
+        Assert.Equal(TTLevelConfig.LoadFromJson("Level_3").amounts.Sum(a => a.count), Board().Count);
+
+        PlayFromHome();
+        Lose();
+        TestGame.Run(3f);
+        TestGame.Press(TestGame.View(TTViewNameConst.TT_LEVEL_FAILED_VIEW), "mRestartButton");
+        TestGame.Run(0.5f);
+        Assert.NotNull(TestGame.View(TTViewNameConst.TT_START_GAME_VIEW));
+        Assert.Empty(Stack());
+    }
+
+    // J08: from level 5 a hint sends three matching tiles to the stack; at 0 the store opens.
+    [Fact]
+    public void HintSendsThreeMatchingTilesAndOpensTheStoreWhenUsedUp()
+    {
+        PlayLevel(4);
+        Button("HintButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        TestGame.Run(0.1f);
+        Assert.Equal("UnlockAtLevel_5", TestGame.ToastText());
+
+        PlayLevel(5);
+        int tiles = Board().Count;
+        Button("HintButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        TestGame.Run(1.5f);
+        Assert.Equal(tiles - 3, Board().Count);
+        Assert.Empty(Stack());
+        Assert.Equal(4, Data.UserBackPackData.ItemHintCount);
+
+        Data.UserBackPackData.ItemHintCount = 0;
+        Button("HintButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        TestGame.Run(0.1f);
+        Assert.NotNull(TestGame.View(TTViewNameConst.TT_STORE_VIEW));
+    }
+
+    // J09: recall sends the stack's last tile back to its place; an empty stack toasts.
+    [Fact]
+    public void RecallReturnsTheLastTileToItsPlace()
+    {
+        PlayLevel(3);
+        Button("RecallButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        TestGame.Run(0.1f);
+        Assert.Equal("无可逆操作", TestGame.ToastText());
+
+        var tile = Uncovered()[0];
+        var place = tile.transform.localPosition;
+        Tap(tile);
+        Button("RecallButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        TestGame.Run(1f);
+        Assert.Empty(Stack());
+        Assert.Equal(place, tile.transform.localPosition);
+        Assert.Contains(tile, Uncovered());
+        Assert.Equal(4, Data.UserBackPackData.ItemRecallCount);
+    }
+
+    // J10: from level 7 refresh reshuffles the remaining board tiles.
+    [Fact]
+    public void RefreshReshufflesTheBoard()
+    {
+        PlayLevel(8);
+        var before = Board().Select(t => t.GetName() + t.transform.localPosition).ToList();
+        Button("RefreshButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        TestGame.Run(3f);
+        var after = Board().Select(t => t.GetName() + t.transform.localPosition).ToList();
+        Assert.Equal(before.Count, after.Count);
+        Assert.NotEqual(before.OrderBy(s => s), after.OrderBy(s => s));
+        Assert.Equal(4, Data.UserBackPackData.ItemRefreshCount);
+    }
+
+    // J11: the eighth slot, bought for 300 coins, lets the stack hold 8; too few coins toasts.
+    [Fact]
+    public void EighthSlotBoughtWithCoinsHoldsAnEighthTile()
+    {
+        PlayLevel(3, coins: 299);
+        var unlock = Button("UnlockNewPlaceButton");
+        unlock.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        TestGame.Run(0.1f);
+        TestGame.Press(TestGame.View(TTViewNameConst.TT_UNLOCK_STACK_SPACE_VIEW), "mPurchaseButton");
+        TestGame.Run(0.1f);
+        Assert.Equal("金币不足", TestGame.ToastText());
+        Assert.False(Data.UserSettingData.IsStackSpaceUnlock);
+
+        Data.UserBackPackData.UserCoin = 300;
+        TestGame.Press(TestGame.View(TTViewNameConst.TT_UNLOCK_STACK_SPACE_VIEW), "mPurchaseButton");
+        TestGame.Run(0.5f);
+        Assert.True(Data.UserSettingData.IsStackSpaceUnlock);
+        Assert.Equal(0, Data.UserBackPackData.UserCoin);
+        Assert.False(unlock.activeSelf);
+
+        Lose(7);
+        Assert.Null(TestGame.View(TTViewNameConst.TT_LEVEL_FAILED_VIEW));
+        Tap(Uncovered()[0]);
+        Assert.True(Stack().Count == 8 || Data.UserLevelData.TripleTilesRemovedCount > 0);
+    }
+
+    // J11: the start-game view's video unlocks the slot (5 a day); Home locks it again.
+    [Fact]
+    public void EighthSlotByVideoLastsUntilHome()
+    {
+        TestGame.Start();
+        TestGame.Press(TestGame.View(TTViewNameConst.TT_HOME_VIEW), "mStartGameButton");
+        TestGame.Run(1.5f);
+        var start = TestGame.View(TTViewNameConst.TT_START_GAME_VIEW);
+        Assert.Equal("5", TestGame.Text(start, "mVideoTimes"));
+        TestGame.Press(start, "mUnlockStackSpaceButton");
+        TestGame.Run(3f);
+        Assert.True(Data.UserSettingData.IsStackSpaceUnlock);
+        Assert.Equal(4, Data.UserSettingData.UnlockStackSpaceLeftTimes);
+        Assert.NotEmpty(Board());
+
+        TTWindowController.ShowNormalView(TTViewNameConst.TT_HOME_VIEW);
+        TestGame.Run(0.5f);
+        Assert.False(Data.UserSettingData.IsStackSpaceUnlock);
+        Assert.True(Button("UnlockNewPlaceButton").activeSelf);
+    }
+
+    // J12: the pause view stops the clock; continue goes on, video pays, home leaves the level.
+    [Fact]
+    public void PauseStopsTheClockAndItsButtonsWork()
+    {
+        PlayLevel(2);
+        Win();
+        PlayLevel(2);
+        Win(oneTriple: true);
+        Assert.False(Singleton<TTLevelController>.Instance.IsGamePaused());
+
+        Button("mPauseButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        TestGame.Run(0.1f);
+        var pause = TestGame.View(TTViewNameConst.TT_PAUSE_VIEW);
+        Assert.Equal("LevelNum2", TestGame.Text(pause, "mLevelTxt"));
+        float fill = Button("mProgressImg").GetComponent<UnityEngine.UI.Image>().fillAmount;
+        TestGame.Run(5f);
+        Assert.Equal(fill, Button("mProgressImg").GetComponent<UnityEngine.UI.Image>().fillAmount);
+
+        TestGame.Press(pause, "mVideoButton");
+        TestGame.Run(0.1f);
+        Assert.Equal(100, Data.UserBackPackData.UserCoin);
+        pause.transform.Find("mWallPaperImg").GetComponent<ClickEventListener>().OnPointerClick(null);
+        TestGame.Run(0.1f);
+        int tried = Singleton<TTTopicController>.Instance.GetSelectedTopic();
+        Assert.NotEqual(1, tried);
+        Assert.True(Singleton<TTTopicController>.Instance.IsUnlocked(tried));
+
+        TestGame.Press(pause, "mContinueButton");
+        TestGame.Run(1f);
+        Assert.Null(TestGame.View(TTViewNameConst.TT_PAUSE_VIEW));
+        Assert.True(Button("mProgressImg").GetComponent<UnityEngine.UI.Image>().fillAmount < fill);
+
+        Button("mPauseButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        TestGame.Run(0.1f);
+        TestGame.Press(TestGame.View(TTViewNameConst.TT_PAUSE_VIEW), "mHomeButton");
+        TestGame.Run(0.5f);
+        Assert.NotNull(TestGame.View(TTViewNameConst.TT_HOME_VIEW));
+        Assert.Empty(Board());
+    }
+
+    // J13: level 1 opens the tutorial, which plays its demo on the guide level; closing it advances the step.
+    [Fact]
+    public void TutorialPlaysAtLevelOneAndAdvancesTheStep()
+    {
+        TestGame.Start();
+        PlayFromHome();
+        var tutorial = TestGame.View(TTViewNameConst.TT_TUTORIAL_VIEW);
+        Assert.NotNull(tutorial);
+        Assert.NotEmpty(tutorial.transform.Find("mTilesCanvas").GetComponentsInChildren<TTEmojiTile>());
+        TestGame.Run(10f);
+        Assert.Empty(Engine.Errors);
+
+        TestGame.Press(tutorial, "mCloseButton");
+        TestGame.Run(0.5f);
+        Assert.Null(TestGame.View(TTViewNameConst.TT_TUTORIAL_VIEW));
+        Assert.Equal(2, Data.UserLevelData.TutorialStep);
+    }
+
+    // J14: the clock starts at the first triple, runs down, and the stars follow the time left.
+    [Fact]
+    public void ClockRunsFromTheFirstTripleAndSetsTheStars()
+    {
+        PlayLevel(2);
+        var status = Button("mGameStatus").GetComponent<PrivaTix.GameView.GameStatus>();
+        TestGame.Run(5f);
+        Assert.Equal(3, status.GetStarCount());
+        Win(oneTriple: true);
+
+        TestGame.Run(25f);
+        Assert.Equal(2, status.GetStarCount());
+        Assert.True(status.transform.Find("mStar2").gameObject.activeSelf);
+        Assert.False(status.transform.Find("mStar3").gameObject.activeSelf);
+        TestGame.Run(60f);
+        Assert.Equal(0, status.GetStarCount());
+        Win();
+        Assert.Equal(1, Data.UserLevelData.LevelStars[2]);
+    }
+}
