@@ -195,8 +195,16 @@ public class TileGameTests
         TestGame.Press(TestGame.View(TTViewNameConst.TT_START_GAME_VIEW), "mStartGameButton");
         TestGame.Run(3f);
         Assert.Equal(11, Data.UserLevelData.CurrentLevel);
-        Assert.NotEmpty(Board());
+        Assert.Equal(TTLevelConfig.LoadFromJson("Level_1").amounts.Sum(a => a.count), Board().Count);
 
+        Win();
+        TestGame.Press(TestGame.View(TTViewNameConst.TT_LEVEL_FINISH_VIEW), "mRestartButton");
+        TestGame.Run(0.5f);
+        Assert.NotNull(TestGame.View(TTViewNameConst.TT_START_GAME_VIEW));
+        Assert.Equal(11, Data.UserLevelData.CurrentLevel);
+
+        TestGame.Press(TestGame.View(TTViewNameConst.TT_START_GAME_VIEW), "mStartGameButton");
+        TestGame.Run(3f);
         Win();
         TestGame.Press(TestGame.View(TTViewNameConst.TT_LEVEL_FINISH_VIEW), "mHomeButton");
         TestGame.Run(0.5f);
@@ -352,8 +360,6 @@ public class TileGameTests
     public void PauseStopsTheClockAndItsButtonsWork()
     {
         PlayLevel(2);
-        Win();
-        PlayLevel(2);
         Win(oneTriple: true);
         Assert.False(Singleton<TTLevelController>.Instance.IsGamePaused());
 
@@ -381,28 +387,46 @@ public class TileGameTests
 
         Button("mPauseButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
         TestGame.Run(0.1f);
+        TestGame.Press(TestGame.View(TTViewNameConst.TT_PAUSE_VIEW), "mRestartButton");
+        TestGame.Run(0.5f);
+        Assert.NotNull(TestGame.View(TTViewNameConst.TT_START_GAME_VIEW));
+        TestGame.Press(TestGame.View(TTViewNameConst.TT_START_GAME_VIEW), "mStartGameButton");
+        TestGame.Run(3f);
+
+        Button("mPauseButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        TestGame.Run(0.1f);
         TestGame.Press(TestGame.View(TTViewNameConst.TT_PAUSE_VIEW), "mHomeButton");
         TestGame.Run(0.5f);
         Assert.NotNull(TestGame.View(TTViewNameConst.TT_HOME_VIEW));
         Assert.Empty(Board());
     }
 
-    // J13: level 1 opens the tutorial, which plays its demo on the guide level; closing it advances the step.
+    // J13: levels 1, 3, 5 and 7 open the tutorial, which plays its demo on the guide levels;
+    // closing it advances the saved step.
     [Fact]
-    public void TutorialPlaysAtLevelOneAndAdvancesTheStep()
+    public void TutorialPlaysAtItsLevelsAndAdvancesTheStep()
     {
-        TestGame.Start();
-        PlayFromHome();
-        var tutorial = TestGame.View(TTViewNameConst.TT_TUTORIAL_VIEW);
-        Assert.NotNull(tutorial);
-        Assert.NotEmpty(tutorial.transform.Find("mTilesCanvas").GetComponentsInChildren<TTEmojiTile>());
-        TestGame.Run(10f);
-        Assert.Empty(Engine.Errors);
+        foreach (var (level, step) in new[] { (1, 1), (3, 2), (5, 3), (7, 4) })
+        {
+            TestGame.Start();
+            Data.UserLevelData.MaxUnlockLevel = level;
+            Data.UserLevelData.CurrentLevel = level;
+            Data.UserLevelData.TutorialStep = step;
+            Data.SaveData();
+            TestGame.Restart();
+            PlayFromHome();
 
-        TestGame.Press(tutorial, "mCloseButton");
-        TestGame.Run(0.5f);
-        Assert.Null(TestGame.View(TTViewNameConst.TT_TUTORIAL_VIEW));
-        Assert.Equal(2, Data.UserLevelData.TutorialStep);
+            var tutorial = TestGame.View(TTViewNameConst.TT_TUTORIAL_VIEW);
+            Assert.NotNull(tutorial);
+            Assert.NotEmpty(tutorial.transform.Find("mTilesCanvas").GetComponentsInChildren<TTEmojiTile>());
+            TestGame.Run(10f);
+            Assert.Empty(Engine.Errors);
+
+            TestGame.Press(tutorial, "mCloseButton");
+            TestGame.Run(0.5f);
+            Assert.Null(TestGame.View(TTViewNameConst.TT_TUTORIAL_VIEW));
+            Assert.Equal(step + 1, Data.UserLevelData.TutorialStep);
+        }
     }
 
     // J14: the clock starts at the first triple, runs down, and the stars follow the time left.
