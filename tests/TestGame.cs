@@ -38,6 +38,7 @@ public static class TestGame
         Engine.Reset();
         ResetGameStatics();
         ATAdNetwork.Fill = true;
+        ATAdNetwork.WatchToEnd = true;
         Engine.PersistentDataPath = SaveFolder;
         Engine.ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
         TTGameScene.Load();
@@ -58,6 +59,17 @@ public static class TestGame
     {
         var toast = View(TTViewNameConst.TT_TOAST);
         return toast ? Text(toast, "mMessageTxt") : null;
+    }
+
+    // What the game writes to its log (Debug.Log: reports, ads shown, URLs opened) while the action runs.
+    public static string Logged(Action action)
+    {
+        var screen = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try { action(); }
+        finally { Console.SetOut(screen); }
+        return log.ToString();
     }
 
     public static T Get<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();

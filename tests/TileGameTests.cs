@@ -29,13 +29,13 @@ public class TileGameTests
 
     private static GameObject Button(string name) => GameObject.Find(name);
 
-    // A fresh start at that level, tutorials done, the level started from Home.
-    private static void PlayLevel(int level, int coins = 0)
+    // A fresh start at that level (tutorials done unless a step is given), the level started from Home.
+    private static void PlayLevel(int level, int coins = 0, int tutorialStep = 5)
     {
         TestGame.Start();
         Data.UserLevelData.MaxUnlockLevel = level;
         Data.UserLevelData.CurrentLevel = level;
-        Data.UserLevelData.TutorialStep = 5;
+        Data.UserLevelData.TutorialStep = tutorialStep;
         Data.UserBackPackData.UserCoin = coins;
         Data.SaveData();
         TestGame.Restart();
@@ -408,13 +408,7 @@ public class TileGameTests
     {
         foreach (var (level, step) in new[] { (1, 1), (3, 2), (5, 3), (7, 4) })
         {
-            TestGame.Start();
-            Data.UserLevelData.MaxUnlockLevel = level;
-            Data.UserLevelData.CurrentLevel = level;
-            Data.UserLevelData.TutorialStep = step;
-            Data.SaveData();
-            TestGame.Restart();
-            PlayFromHome();
+            PlayLevel(level, tutorialStep: step);
 
             var tutorial = TestGame.View(TTViewNameConst.TT_TUTORIAL_VIEW);
             Assert.NotNull(tutorial);

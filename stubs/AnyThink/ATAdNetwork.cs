@@ -10,6 +10,10 @@ namespace AnyThinkAds.Api
         // The network's answer: true fills every request. A test sets it false to have no ad loaded.
         public static bool Fill = true;
 
+        // The viewer: true watches every rewarded video to its end; false closes it early, so it
+        // closes without the reward. A test sets it false to skip a video.
+        public static bool WatchToEnd = true;
+
         // The ad source reported in ATCallbackInfo for every ad this network serves.
         internal const string AdSourceId = "stand-in-network";
 

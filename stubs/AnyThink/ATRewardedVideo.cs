@@ -1,8 +1,9 @@
 // Stand-in for the TopOn/AnyThink SDK's rewarded video API (ATRewardedVideo and
 // ATRewardedVideoListener): a load is answered at once by ATAdNetwork (loaded, or load failed when
 // there is no fill); a loaded video shows and is watched to the end: play start, reward, play end,
-// closed with the reward given. A shown video is used up until it is loaded again. Showing one
-// that is not loaded only reports the play failure.
+// closed with the reward given (or, when ATAdNetwork.WatchToEnd is false, closed early: play start,
+// closed without the reward). A shown video is used up until it is loaded again. Showing one that
+// is not loaded only reports the play failure.
 using System.Collections.Generic;
 
 namespace AnyThinkAds.Api
@@ -69,9 +70,12 @@ namespace AnyThinkAds.Api
                 return;
             }
             listener.onRewardedVideoAdPlayStart(placementId, callbackInfo);
-            listener.onReward(placementId, callbackInfo);
-            listener.onRewardedVideoAdPlayEnd(placementId, callbackInfo);
-            listener.onRewardedVideoAdPlayClosed(placementId, true, callbackInfo);
+            if (ATAdNetwork.WatchToEnd)
+            {
+                listener.onReward(placementId, callbackInfo);
+                listener.onRewardedVideoAdPlayEnd(placementId, callbackInfo);
+            }
+            listener.onRewardedVideoAdPlayClosed(placementId, ATAdNetwork.WatchToEnd, callbackInfo);
         }
 
         internal void Reset()

@@ -70,13 +70,10 @@ namespace UnityEngine
             for (int i = 0; i < frames; i++) Step();
         }
 
-        public static void SendApplicationPause(bool pause) => Broadcast("OnApplicationPause", pause);
-        public static void SendApplicationQuit() => Broadcast("OnApplicationQuit", null);
-
-        private static void Broadcast(string message, object arg)
+        public static void SendApplicationQuit()
         {
             foreach (var mb in sBehaviours.ToArray())
-                if (mb.IsAlive && mb.m_Awoken) SendMessage(mb, message, arg);
+                if (mb.IsAlive && mb.m_Awoken) SendMessage(mb, "OnApplicationQuit", null);
         }
 
         // Forgets the whole scene and every stand-in's state, as a fresh start of the player.

@@ -234,7 +234,7 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled => m_Enabled && IsAlive && m_GameObject.activeInHierarchy;
+        internal bool isActiveAndEnabled => m_Enabled && IsAlive && m_GameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
