@@ -24,7 +24,9 @@ public static class Program
         Console.WriteLine("== The screen after " + seconds + " s ==");
         foreach (var canvas in UnityEngine.Object.FindObjectsOfType<Canvas>())
         {
-            foreach (Transform view in canvas.transform)
+            // The view canvases (WindowManager's "Window(…)") hold one view a child; the game canvas is one screen.
+            bool views = canvas.name.StartsWith("Window");
+            foreach (Transform view in views ? canvas.transform : canvas.transform.parent)
             {
                 if (!view.gameObject.activeInHierarchy) continue;
                 Console.WriteLine("[" + canvas.name + "] " + view.name);
