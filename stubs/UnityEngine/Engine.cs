@@ -13,7 +13,7 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        public const float FrameTime = 1f / 60f;
+        private const float FrameTime = 1f / 60f;
 
         // Where Resources.Load reads from, and Application.persistentDataPath.
         public static string ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
@@ -25,7 +25,7 @@ namespace UnityEngine
 
         // Exceptions and errors logged since the last Reset.
         public static readonly List<string> Errors = new List<string>();
-        public static int FrameCount { get; private set; }
+        internal static int FrameCount { get; private set; }
 
         internal static readonly List<Transform> Roots = new List<Transform>();
         private static readonly List<GameObject> sObjects = new List<GameObject>();

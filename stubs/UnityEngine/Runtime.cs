@@ -206,9 +206,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class CreateAssetMenuAttribute : Attribute
     {
-        public string fileName;
-        public string menuName;
-        public int order;
     }
 
     [AttributeUsage(AttributeTargets.Class)]
