@@ -29,6 +29,13 @@ public class TileGameTests
 
     private static GameObject Button(string name) => GameObject.Find(name);
 
+    // Presses a button on the game canvas, and lets a frame pass.
+    private static void PressInGame(string name)
+    {
+        Button(name).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        TestGame.Run(0.1f);
+    }
+
     // A fresh start at that level (tutorials done unless a step is given), the level started from Home.
     private static void PlayLevel(int level, int coins = 0, int tutorialStep = 5)
     {
@@ -67,7 +74,7 @@ public class TileGameTests
             // Near a full stack with no triple in reach, a hint (from level 5) finishes one.
             if (InStack(best) + Open(best) < 3 && names.Count >= 5 && Data.UserLevelData.CurrentLevel >= 5 && Data.UserBackPackData.ItemHintCount > 0)
             {
-                Button("HintButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                PressInGame("HintButton");
                 TestGame.Run(1.5f);
                 continue;
             }
@@ -256,21 +263,19 @@ public class TileGameTests
     public void HintSendsThreeMatchingTilesAndOpensTheStoreWhenUsedUp()
     {
         PlayLevel(4);
-        Button("HintButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-        TestGame.Run(0.1f);
+        PressInGame("HintButton");
         Assert.Equal("UnlockAtLevel_5", TestGame.ToastText());
 
         PlayLevel(5);
         int tiles = Board().Count;
-        Button("HintButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        PressInGame("HintButton");
         TestGame.Run(1.5f);
         Assert.Equal(tiles - 3, Board().Count);
         Assert.Empty(Stack());
         Assert.Equal(4, Data.UserBackPackData.ItemHintCount);
 
         Data.UserBackPackData.ItemHintCount = 0;
-        Button("HintButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-        TestGame.Run(0.1f);
+        PressInGame("HintButton");
         Assert.NotNull(TestGame.View(TTViewNameConst.TT_STORE_VIEW));
     }
 
@@ -279,14 +284,13 @@ public class TileGameTests
     public void RecallReturnsTheLastTileToItsPlace()
     {
         PlayLevel(3);
-        Button("RecallButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-        TestGame.Run(0.1f);
+        PressInGame("RecallButton");
         Assert.Equal("无可逆操作", TestGame.ToastText());
 
         var tile = Uncovered()[0];
         var place = tile.transform.localPosition;
         Tap(tile);
-        Button("RecallButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        PressInGame("RecallButton");
         TestGame.Run(1f);
         Assert.Empty(Stack());
         Assert.Equal(place, tile.transform.localPosition);
@@ -300,7 +304,7 @@ public class TileGameTests
     {
         PlayLevel(8);
         var before = Board().Select(t => t.GetName() + t.transform.localPosition).ToList();
-        Button("RefreshButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        PressInGame("RefreshButton");
         TestGame.Run(3f);
         var after = Board().Select(t => t.GetName() + t.transform.localPosition).ToList();
         Assert.Equal(before.Count, after.Count);
@@ -314,8 +318,7 @@ public class TileGameTests
     {
         PlayLevel(3, coins: 299);
         var unlock = Button("UnlockNewPlaceButton");
-        unlock.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-        TestGame.Run(0.1f);
+        PressInGame("UnlockNewPlaceButton");
         TestGame.Press(TestGame.View(TTViewNameConst.TT_UNLOCK_STACK_SPACE_VIEW), "mPurchaseButton");
         TestGame.Run(0.1f);
         Assert.Equal("金币不足", TestGame.ToastText());
@@ -363,8 +366,7 @@ public class TileGameTests
         Win(oneTriple: true);
         Assert.False(Singleton<TTLevelController>.Instance.IsGamePaused());
 
-        Button("mPauseButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-        TestGame.Run(0.1f);
+        PressInGame("mPauseButton");
         var pause = TestGame.View(TTViewNameConst.TT_PAUSE_VIEW);
         Assert.Equal("LevelNum2", TestGame.Text(pause, "mLevelTxt"));
         float fill = Button("mProgressImg").GetComponent<UnityEngine.UI.Image>().fillAmount;
@@ -385,16 +387,14 @@ public class TileGameTests
         Assert.Null(TestGame.View(TTViewNameConst.TT_PAUSE_VIEW));
         Assert.True(Button("mProgressImg").GetComponent<UnityEngine.UI.Image>().fillAmount < fill);
 
-        Button("mPauseButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-        TestGame.Run(0.1f);
+        PressInGame("mPauseButton");
         TestGame.Press(TestGame.View(TTViewNameConst.TT_PAUSE_VIEW), "mRestartButton");
         TestGame.Run(0.5f);
         Assert.NotNull(TestGame.View(TTViewNameConst.TT_START_GAME_VIEW));
         TestGame.Press(TestGame.View(TTViewNameConst.TT_START_GAME_VIEW), "mStartGameButton");
         TestGame.Run(3f);
 
-        Button("mPauseButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-        TestGame.Run(0.1f);
+        PressInGame("mPauseButton");
         TestGame.Press(TestGame.View(TTViewNameConst.TT_PAUSE_VIEW), "mHomeButton");
         TestGame.Run(0.5f);
         Assert.NotNull(TestGame.View(TTViewNameConst.TT_HOME_VIEW));
