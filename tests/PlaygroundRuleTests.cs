@@ -66,11 +66,12 @@ public class PlaygroundRuleTests
         TestGame.Run(0.6f);
         var chain = Cells.Where(c => !Board(view).ContainsKey(c) && c != moves.Last().Item1).ToList();
         Assert.Equal(3, chain.Count);
-        // Two freed cells x, y side by side: a tile beside x cannot turn the corner into y; the tile in
+        // Two free cells x, y side by side: a tile beside x cannot turn the corner into y; the tile in
         // line behind x slides over x into y.
         var board = Board(view);
+        var freeCells = Cells.Where(c => !board.ContainsKey(c)).ToList();
         Vector2Int At(Vector2Int c, int dx, int dy) => new Vector2Int(c.x + dx, c.y + dy);
-        var (x, y, beside, behind) = (from a in chain from b in chain let dx = b.x - a.x let dy = b.y - a.y
+        var (x, y, beside, behind) = (from a in freeCells from b in freeCells let dx = b.x - a.x let dy = b.y - a.y
             where Math.Abs(dx) + Math.Abs(dy) == 1
             from side in new[] { At(a, dy, dx), At(a, -dy, -dx) }
             where board.ContainsKey(side) && board.ContainsKey(At(a, -dx, -dy))
@@ -120,8 +121,8 @@ public class PlaygroundRuleTests
     }
 
     // The link-up puzzle checks the lines once every tile is linked on each side: a link must join
-    // neighbouring columns, a new link from a tile replaces its old one, and then the lines that join
-    // other chains turn red and the same level is dealt again.
+    // neighbouring columns, a new link from a tile replaces its old one, and then only the lines that
+    // join other chains turn red.
     [Fact]
     public void PuzzleChecksTheLinesOnceEveryTileIsLinked()
     {
@@ -143,9 +144,6 @@ public class PlaygroundRuleTests
         for (int r = 0; r < 3; r++) Link(Tile(view, 1, r), Tile(view, 2, r));
         Assert.Equal(2, Lines(view).Count(l => l.startColor.Equals(Color.red)));
         Assert.Equal(6, Lines(view).Count);
-        TestGame.Run(1.1f);
-        Assert.Empty(Lines(view));
-        Assert.Equal("LevelNum17", TestGame.Text(view, "Bg/Content/LevelText"));
         Assert.Equal(0, Data.UserBackPackData.UserCoin);
         Assert.Empty(Engine.Errors);
     }

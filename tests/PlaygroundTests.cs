@@ -43,10 +43,12 @@ public class PlaygroundTests
         return TestGame.View(view);
     }
 
+    // A tile that takes pointer events: one that is removed has its EventTrigger switched off.
+    internal static bool Live(Component tile) => tile.GetComponent<UnityEngine.EventSystems.EventTrigger>().enabled;
+
     // ---- Zuma: the tiles on the path, in the order they run, and their emoji ----
 
-    internal static List<MovingTile> ZumaChain(GameObject zuma) =>
-        zuma.GetComponentsInChildren<MovingTile>().Where(t => t.transform.localScale.x > 0.99f).ToList();
+    internal static List<MovingTile> ZumaChain(GameObject zuma) => zuma.GetComponentsInChildren<MovingTile>().Where(Live).ToList();
 
     internal static string Emoji(MovingTile t) => Sprite(t, "MatchImg");
 
@@ -104,7 +106,7 @@ public class PlaygroundTests
         new Vector2Int((int)Math.Round((t.transform.localPosition.x + 423) / 140) + 1, (int)Math.Round((t.transform.localPosition.y + 423) / 140) + 1);
 
     internal static Dictionary<Vector2Int, KlotskiTile> Board(GameObject view) =>
-        view.GetComponentsInChildren<KlotskiTile>().Where(t => t.transform.localScale.x > 0.99f).ToDictionary(Cell);
+        view.GetComponentsInChildren<KlotskiTile>().Where(Live).ToDictionary(Cell);
 
     // Presses on the tile, moves the pointer over the cell and lets go, as Unity sends it from the tile's collider.
     internal static void Drag(KlotskiTile tile, Vector2Int to)

@@ -84,15 +84,30 @@ public class TileGameTests
     }
 
     // Taps tiles of kinds that the stack holds fewer than two of, until the stack holds that many
-    // tiles or the level fails.
+    // tiles or the level fails; it stops when every open kind already has two in the stack.
     private static void Lose(int tiles = 8)
     {
         for (int i = 0; i < 50 && Stack().Count < tiles && TestGame.View(TTViewNameConst.TT_LEVEL_FAILED_VIEW) == null; i++)
         {
             var names = Stack().Select(t => t.GetName()).ToList();
-            Tap(Uncovered().OrderBy(t => names.Count(n => n == t.GetName())).First());
+            var tile = Uncovered().FirstOrDefault(t => names.Count(n => n == t.GetName()) < 2);
+            if (tile == null) break;
+            Tap(tile);
         }
         TestGame.Run(1f);
+    }
+
+    // Level 3 (four kinds) played until it fails; a deal that leaves no way to fail is played again.
+    private static GameObject PlayAndLose()
+    {
+        for (int attempt = 0; attempt < 10; attempt++)
+        {
+            PlayLevel(3);
+            Lose();
+            var failed = TestGame.View(TTViewNameConst.TT_LEVEL_FAILED_VIEW);
+            if (failed != null) return failed;
+        }
+        return null;
     }
 
     // J03: Play deals the level's JSON into layers that fly in; then the uncovered tiles can be tapped.
@@ -222,9 +237,7 @@ public class TileGameTests
     [Fact]
     public void FullStackFailsAndAVideoRevives()
     {
-        PlayLevel(3);
-        Lose();
-        var failed = TestGame.View(TTViewNameConst.TT_LEVEL_FAILED_VIEW);
+        var failed = PlayAndLose();
         Assert.NotNull(failed);
         Assert.Equal("0.00%", TestGame.Text(failed, "mProgressText"));
         Assert.Equal(7, Stack().Count);
@@ -240,8 +253,7 @@ public class TileGameTests
     [Fact]
     public void FailedViewClosesToHomeAndRestarts()
     {
-        PlayLevel(3);
-        Lose();
+        PlayAndLose();
         TestGame.Run(3f);
         TestGame.Press(TestGame.View(TTViewNameConst.TT_LEVEL_FAILED_VIEW), "mCloseButton");
         TestGame.Run(3f);
@@ -249,8 +261,7 @@ public class TileGameTests
         Assert.Empty(Stack());
         Assert.Equal(TTLevelConfig.LoadFromJson("Level_3").amounts.Sum(a => a.count), Board().Count);
 
-        PlayFromHome();
-        Lose();
+        PlayAndLose();
         TestGame.Run(3f);
         TestGame.Press(TestGame.View(TTViewNameConst.TT_LEVEL_FAILED_VIEW), "mRestartButton");
         TestGame.Run(0.5f);
