@@ -11,7 +11,7 @@ namespace UnityEngine
     {
         public float gravityScale = 1f;
         public bool simulated = true;
-        public Vector2 velocity;
+        internal Vector2 velocity;
     }
 
     public abstract class Collider2D : Behaviour
@@ -46,7 +46,7 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public const float Gravity = -9.81f;
+        private const float Gravity = -9.81f;
 
         // Contact pairs (solid or trigger) that touched in the last step.
         private static HashSet<(Collider2D, Collider2D)> sContacts = new HashSet<(Collider2D, Collider2D)>();

@@ -81,7 +81,7 @@ namespace UnityEngine
         internal static Camera sMain;
 
         public bool orthographic = true;
-        public float orthographicSize = 5f;
+        internal float orthographicSize = 5f;
 
         public static Camera main
         {
