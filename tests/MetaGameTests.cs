@@ -81,17 +81,28 @@ public class MetaGameTests
 
     // Taps uncovered tiles, one that completes a triple first, until that many triples have gone
     // (or, with none given, until the board is empty); from level 5, when the stack fills up with
-    // no triple in sight, the hint booster sends a triple to it.
+    // no triple in sight, the hint booster sends a triple to it. A lost deal is played again
+    // from the failed view's Restart, as a player would.
     internal static void PlayTriples(int triples = int.MaxValue)
     {
         long goal = (long)Data.UserLevelData.TripleTilesRemovedCount + triples;
-        for (int i = 0; i < 100 && Data.UserLevelData.TripleTilesRemovedCount < goal && Tiles(false).Count > 0; i++)
+        for (int i = 0; i < 400 && Data.UserLevelData.TripleTilesRemovedCount < goal && Tiles(false).Count > 0; i++)
         {
+            var failed = TestGame.View(TTViewNameConst.TT_LEVEL_FAILED_VIEW);
+            if (failed)
+            {
+                TestGame.Run(3f);
+                TestGame.Press(failed, "mRestartButton");
+                TestGame.Run(1.5f);
+                TestGame.Press(TestGame.View(TTViewNameConst.TT_START_GAME_VIEW), "mStartGameButton");
+                TestGame.Run(3f);
+                continue;
+            }
             var stack = Tiles(true).Select(t => t.GetName()).ToList();
             var open = Tiles(false).Where(t => !t.GetImgMask().gameObject.activeSelf).ToList();
             int InStack(TTEmojiTile t) => stack.Count(n => n == t.GetName());
             var triple = open.Where(t => InStack(t) + open.Count(o => o.GetName() == t.GetName()) >= 3).OrderByDescending(InStack).FirstOrDefault();
-            if (triple == null && stack.Count >= 5 && Data.UserLevelData.CurrentLevel >= 5)
+            if (triple == null && stack.Count >= 5 && Data.UserLevelData.CurrentLevel >= 5 && Data.UserBackPackData.ItemHintCount > 0)
                 TestGame.Get<Button>("HintButton").onClick.Invoke();
             else
                 (triple ?? open.OrderByDescending(InStack).First()).SendMessage("OnMouseUpAsButton");

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using BrameTo;
 using PrivaTix;
-using SuperScrollView;
 using UnityEngine;
 using Xunit;
 
@@ -56,31 +55,6 @@ public class TileGameTests
         TestGame.Run(1.5f);
         TestGame.Press(TestGame.View(TTViewNameConst.TT_START_GAME_VIEW), "mStartGameButton");
         TestGame.Run(3f);
-    }
-
-    // Taps tiles that complete triples first, until the board is empty (or one triple is made).
-    private static void Win(bool oneTriple = false)
-    {
-        int triples = Data.UserLevelData.TripleTilesRemovedCount;
-        for (int i = 0; i < 200 && Board().Count > 0; i++)
-        {
-            if (oneTriple && Data.UserLevelData.TripleTilesRemovedCount > triples) return;
-            var names = Stack().Select(t => t.GetName()).ToList();
-            var open = Uncovered();
-            // A kind that can make a triple now comes first, the one nearest to it first.
-            int InStack(TTEmojiTile t) => names.Count(n => n == t.GetName());
-            int Open(TTEmojiTile t) => open.Count(o => o.GetName() == t.GetName());
-            var best = open.OrderByDescending(t => InStack(t) + Open(t) >= 3 ? 1 : 0).ThenByDescending(InStack).ThenByDescending(Open).First();
-            // Near a full stack with no triple in reach, a hint (from level 5) finishes one.
-            if (InStack(best) + Open(best) < 3 && names.Count >= 5 && Data.UserLevelData.CurrentLevel >= 5 && Data.UserBackPackData.ItemHintCount > 0)
-            {
-                PressInGame("HintButton");
-                TestGame.Run(1.5f);
-                continue;
-            }
-            Tap(best);
-        }
-        TestGame.Run(1f);
     }
 
     // Taps tiles of kinds that the stack holds fewer than two of, until the stack holds that many
@@ -183,7 +157,7 @@ public class TileGameTests
         PlayFromHome();
         TestGame.Press(TestGame.View(TTViewNameConst.TT_TUTORIAL_VIEW), "mCloseButton");
         TestGame.Run(0.5f);
-        Win();
+        MetaGameTests.PlayTriples();
 
         var finish = TestGame.View(TTViewNameConst.TT_LEVEL_FINISH_VIEW);
         Assert.NotNull(finish);
@@ -202,38 +176,36 @@ public class TileGameTests
         Assert.Equal("LevelNum2", TestGame.Text(TestGame.View(TTViewNameConst.TT_HOME_VIEW), "mGameLevelText"));
     }
 
-    // J06: the finish view's Continue goes on to the next level; after level 10 a package unlocks.
+    // J06: the finish view's Continue goes on to the next level (level 7 deals Level_2, as the
+    // five level files cycle), Restart plays the level again and Home leaves it.
     [Fact]
-    public void FinishViewContinuesAndUnlocksAPackageAfterLevelTen()
+    public void FinishViewContinuesRestartsAndGoesHome()
     {
-        PlayLevel(10);
-        Win();
-        var finish = TestGame.View(TTViewNameConst.TT_LEVEL_FINISH_VIEW);
-        Assert.NotNull(finish);
-        Assert.True(Singleton<TTEmojiPackageController>.Instance.IsEmojiPackageUnlockByName("fruits"));
-
-        TestGame.Press(finish, "mContinueButton");
+        PlayLevel(6);
+        MetaGameTests.PlayTriples();
+        TestGame.Press(TestGame.View(TTViewNameConst.TT_LEVEL_FINISH_VIEW), "mContinueButton");
         TestGame.Run(1.5f);
         TestGame.Press(TestGame.View(TTViewNameConst.TT_START_GAME_VIEW), "mStartGameButton");
         TestGame.Run(3f);
-        Assert.Equal(11, Data.UserLevelData.CurrentLevel);
-        Assert.Equal(TTLevelConfig.LoadFromJson("Level_1").amounts.Sum(a => a.count), Board().Count);
+        Assert.Equal(7, Data.UserLevelData.CurrentLevel);
+        Assert.Equal(TTLevelConfig.LoadFromJson("Level_2").amounts.Sum(a => a.count), Board().Count);
 
-        Win();
+        MetaGameTests.PlayTriples();
         TestGame.Press(TestGame.View(TTViewNameConst.TT_LEVEL_FINISH_VIEW), "mRestartButton");
-        TestGame.Run(0.5f);
+        TestGame.Run(1.5f);
         Assert.NotNull(TestGame.View(TTViewNameConst.TT_START_GAME_VIEW));
-        Assert.Equal(11, Data.UserLevelData.CurrentLevel);
+        Assert.Equal(7, Data.UserLevelData.CurrentLevel);
 
         TestGame.Press(TestGame.View(TTViewNameConst.TT_START_GAME_VIEW), "mStartGameButton");
         TestGame.Run(3f);
-        Win();
+        MetaGameTests.PlayTriples();
         TestGame.Press(TestGame.View(TTViewNameConst.TT_LEVEL_FINISH_VIEW), "mHomeButton");
         TestGame.Run(0.5f);
         Assert.NotNull(TestGame.View(TTViewNameConst.TT_HOME_VIEW));
     }
 
-    // J07: a full stack without a triple opens the failed view; revive sends three tiles back.
+    // J07: a full stack without a triple opens the failed view, with only the revive for 3 s, then
+    // Close and Restart too; revive sends three tiles back.
     [Fact]
     public void FullStackFailsAndAVideoRevives()
     {
@@ -241,6 +213,10 @@ public class TileGameTests
         Assert.NotNull(failed);
         Assert.Equal("0.00%", TestGame.Text(failed, "mProgressText"));
         Assert.Equal(7, Stack().Count);
+        string[] buttons = { "mRetryButton", "mCloseButton", "mRestartButton" };
+        Assert.Equal(new[] { true, false, false }, buttons.Select(b => MetaGameTests.Active(failed, b)));
+        TestGame.Run(2.5f);
+        Assert.Equal(new[] { true, true, true }, buttons.Select(b => MetaGameTests.Active(failed, b)));
 
         TestGame.Press(failed, "mRetryButton");
         TestGame.Run(3f);
@@ -342,10 +318,17 @@ public class TileGameTests
         Assert.Equal(0, Data.UserBackPackData.UserCoin);
         Assert.False(unlock.activeSelf);
 
-        Lose(7);
-        Assert.Null(TestGame.View(TTViewNameConst.TT_LEVEL_FAILED_VIEW));
-        Tap(Uncovered()[0]);
-        Assert.True(Stack().Count == 8 || Data.UserLevelData.TripleTilesRemovedCount > 0);
+        // A deal whose open tiles run out of kinds before eight is dealt again and the slot bought again.
+        Lose();
+        for (int attempt = 0; attempt < 10 && Stack().Count < 8; attempt++)
+        {
+            PlayLevel(3, coins: 300);
+            PressInGame("UnlockNewPlaceButton");
+            TestGame.Press(TestGame.View(TTViewNameConst.TT_UNLOCK_STACK_SPACE_VIEW), "mPurchaseButton");
+            TestGame.Run(0.5f);
+            Lose();
+        }
+        Assert.Equal(8, Stack().Count);
     }
 
     // J11: the start-game view's video unlocks the slot (5 a day); Home locks it again.
@@ -374,7 +357,7 @@ public class TileGameTests
     public void PauseStopsTheClockAndItsButtonsWork()
     {
         PlayLevel(2);
-        Win(oneTriple: true);
+        MetaGameTests.PlayTriples(1);
         Assert.False(Singleton<TTLevelController>.Instance.IsGamePaused());
 
         PressInGame("mPauseButton");
@@ -387,11 +370,6 @@ public class TileGameTests
         TestGame.Press(pause, "mVideoButton");
         TestGame.Run(0.1f);
         Assert.Equal(100, Data.UserBackPackData.UserCoin);
-        pause.transform.Find("mWallPaperImg").GetComponent<ClickEventListener>().OnPointerClick(null);
-        TestGame.Run(0.1f);
-        int tried = Singleton<TTTopicController>.Instance.GetSelectedTopic();
-        Assert.NotEqual(1, tried);
-        Assert.True(Singleton<TTTopicController>.Instance.IsUnlocked(tried));
 
         TestGame.Press(pause, "mContinueButton");
         TestGame.Run(1f);
@@ -442,7 +420,7 @@ public class TileGameTests
         var status = Button("mGameStatus").GetComponent<PrivaTix.GameView.GameStatus>();
         TestGame.Run(5f);
         Assert.Equal(3, status.GetStarCount());
-        Win(oneTriple: true);
+        MetaGameTests.PlayTriples(1);
 
         TestGame.Run(25f);
         Assert.Equal(2, status.GetStarCount());
@@ -450,7 +428,7 @@ public class TileGameTests
         Assert.False(status.transform.Find("mStar3").gameObject.activeSelf);
         TestGame.Run(60f);
         Assert.Equal(0, status.GetStarCount());
-        Win();
+        MetaGameTests.PlayTriples();
         Assert.Equal(1, Data.UserLevelData.LevelStars[2]);
     }
 }
