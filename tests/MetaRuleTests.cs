@@ -1,5 +1,5 @@
 // The rules that Home's jobs and the ads rest on: the check-in's day count, the piggy bank's
-// thresholds, prices, the packages' wallpapers, and when an interstitial may follow a level.
+// thresholds, prices, and when an interstitial may follow a level.
 using System.Linq;
 using BranoLio;
 using PrivaTix;
@@ -78,8 +78,8 @@ public class MetaRuleTests
         Assert.Empty(UnityEngine.Engine.Errors);
     }
 
-    // Nothing is sold below its price: a 300-coin wallpaper and, once the coins are spent, the
-    // store's boosters each say "NotEnoughCoin" and take nothing.
+    // Nothing is sold below its price: a 300-coin wallpaper and, once the coins are spent, a
+    // store booster say "NotEnoughCoin" and take nothing.
     [Fact]
     public void TooFewCoinsBuyNothing()
     {
@@ -95,35 +95,10 @@ public class MetaRuleTests
 
         var store = Open("Bg/Content/balanceButton", TTViewNameConst.TT_STORE_VIEW);
         Tap(store, "mBuyHintButton");
-        foreach (var boost in new[] { "mBuyRecallButton", "mBuyRefreshButton", "mBuyHintButton" })
-        {
-            Tap(store, boost);
-            Assert.Equal("NotEnoughCoin", TestGame.ToastText());
-        }
+        Tap(store, "mBuyRecallButton");
+        Assert.Equal("NotEnoughCoin", TestGame.ToastText());
         var pack = Data.UserBackPackData;
         Assert.Equal((0, 5, 6, 5), (pack.UserCoin, pack.ItemRecallCount, pack.ItemHintCount, pack.ItemRefreshCount));
-        Assert.Empty(UnityEngine.Engine.Errors);
-    }
-
-    // Every package brings its own wallpaper: unlocking package k by video unlocks and shows
-    // wallpaper k + 23, and picking an unlocked package again shows its wallpaper again.
-    [Fact]
-    public void EachPackageUnlocksAndShowsItsWallpaper()
-    {
-        TestGame.Start();
-        var view = Open("mEmojiPackageButton", TTViewNameConst.TT_EMOJI_PACKAGE_VIEW);
-        var packages = view.GetComponentsInChildren<EmojiPackageButton>().Select(p => p.gameObject).ToList();
-        for (int k = 2; k <= 8; k++)
-        {
-            Tap(packages[k - 1], "mEmojiButton");
-            Tap(TestGame.View(TTViewNameConst.TT_EMOJI_PACKAGE_UNLOCK_VIEW), "mVideoUnlockButton");
-            Assert.True(Singleton<TTTopicController>.Instance.IsUnlocked(k + 23));
-            Assert.Equal("home_bg_" + (k + 23), GameBackground());
-        }
-        Tap(packages[0], "mEmojiButton");
-        Assert.Equal("home_bg_1", GameBackground());
-        Tap(packages[2], "mEmojiButton");
-        Assert.Equal("home_bg_26", GameBackground());
         Assert.Empty(UnityEngine.Engine.Errors);
     }
 

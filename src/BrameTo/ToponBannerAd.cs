@@ -11,15 +11,7 @@ using BrameTo;
 
 namespace Platform.BannerAds
 {
-    public abstract class RDBannerAd
-    {
-        public abstract void Init();
-        public abstract void Load();
-        public abstract void Show(string placement = null);
-        public abstract void Hide();
-    }
-
-    public class ToponBannerAd : RDBannerAd, ATBannerAdListener
+    public class ToponBannerAd : ATBannerAdListener
     {
         private string mPlacementId;
         private string mPlacementName;
@@ -31,11 +23,11 @@ namespace Platform.BannerAds
             mPlacementName = name;
         }
 
-        public override void Init()
+        public void Init()
         {
         }
 
-        public override void Load()
+        public void Load()
         {
             Dictionary<string, object> extra = new Dictionary<string, object>();
             extra.Add("UserId", "");
@@ -44,7 +36,7 @@ namespace Platform.BannerAds
             ATBannerAd.Instance.loadBannerAd(mPlacementId, extra);
         }
 
-        public override void Show(string placement = null)
+        public void Show(string placement = null)
         {
             // As with the other wrappers, the show event reports the placement passed here and
             // falls back to the name given at construction.
@@ -52,7 +44,7 @@ namespace Platform.BannerAds
             ATBannerAd.Instance.showBannerAd(mPlacementId);
         }
 
-        public override void Hide()
+        public void Hide()
         {
             ATBannerAd.Instance.hideBannerAd(mPlacementId);
         }

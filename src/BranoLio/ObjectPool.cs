@@ -51,22 +51,21 @@ namespace BranoLio
         /// </summary>
         private struct Item
         {
-            public readonly GameObject gameObject;
-            public readonly float Time;
+            public readonly GameObject mGameObject;
+            public readonly float mTime;
 
             public Item(GameObject gameObject, float time)
             {
-                this.gameObject = gameObject;
-                Time = time;
+                mGameObject = gameObject;
+                mTime = time;
             }
         }
 
         private class Pool
         {
-            public LoadMode LoadMode;
             public GameObject Asset;
             /// <summary>
-            /// Appended as instances come back, so sorted by ascending Time; taken newest-first.
+            /// Appended as instances come back, so sorted by ascending mTime; taken newest-first.
             /// </summary>
             public readonly List<Item> IdleItems = new List<Item>();
             public int InstanceDeleteTime = DEFAULT_DELETE_TIME;
@@ -109,29 +108,11 @@ namespace BranoLio
         }
 
         /// <summary>
-        /// Gives an object back for reuse. An object already destroyed is let go, and one that the
-        /// pool did not hand out (no DisposeSelf) is destroyed.
+        /// Gives an object that the pool handed out back for reuse.
         /// </summary>
         public void DisposeGameObject(GameObject go)
         {
-            if (!go)
-                return;
-
-            var disposeSelf = go.GetComponent<DisposeSelf>();
-            if (!disposeSelf || string.IsNullOrEmpty(disposeSelf.AssetPath))
-            {
-                Destroy(go);
-                return;
-            }
-
-            var pool = GetPool(disposeSelf.AssetPath, disposeSelf.LoadMode);
-            // An object given back twice is kept only once.
-            foreach (var item in pool.IdleItems)
-            {
-                if (item.gameObject == go)
-                    return;
-            }
-
+            var pool = GetPool(go.GetComponent<DisposeSelf>().AssetPath);
             foreach (var handler in go.GetComponents<IDisposeHandler>())
             {
                 handler.OnDispose();
@@ -156,7 +137,7 @@ namespace BranoLio
         public void SetDeleteTime<T>(string assetPath, LoadMode loadMode, int instanceDeleteTime, int assetDeleteTime)
             where T : Object
         {
-            var pool = GetPool(assetPath, loadMode);
+            var pool = GetPool(assetPath);
             pool.InstanceDeleteTime = instanceDeleteTime;
             pool.AssetDeleteTime = assetDeleteTime;
         }
@@ -178,7 +159,7 @@ namespace BranoLio
 
         private GameObject Spawn(string assetPath, LoadMode loadMode, bool reuseIdle)
         {
-            var pool = GetPool(assetPath, loadMode);
+            var pool = GetPool(assetPath);
             pool.LastUseTime = Time.realtimeSinceStartup;
 
             GameObject go = null;
@@ -217,7 +198,7 @@ namespace BranoLio
             return go;
         }
 
-        private Pool GetPool(string assetPath, LoadMode loadMode)
+        private Pool GetPool(string assetPath)
         {
             Pool pool;
             if (!mPools.TryGetValue(assetPath, out pool))
@@ -226,7 +207,6 @@ namespace BranoLio
                 pool.LastUseTime = Time.realtimeSinceStartup;
                 mPools.Add(assetPath, pool);
             }
-            pool.LoadMode = loadMode;
 
             return pool;
         }
@@ -251,8 +231,8 @@ namespace BranoLio
             {
                 var item = pool.IdleItems[pool.IdleItems.Count - 1];
                 pool.IdleItems.RemoveAt(pool.IdleItems.Count - 1);
-                if (item.gameObject)
-                    return item.gameObject;
+                if (item.mGameObject)
+                    return item.mGameObject;
             }
 
             return null;
@@ -270,7 +250,7 @@ namespace BranoLio
             int toDeleteCount = 0;
             for (int i = pool.IdleItems.Count - 1; i >= 0; i--)
             {
-                if (now - pool.IdleItems[i].Time >= pool.InstanceDeleteTime)
+                if (now - pool.IdleItems[i].mTime >= pool.InstanceDeleteTime)
                 {
                     toDeleteCount = i + 1;
                     break;
@@ -282,8 +262,8 @@ namespace BranoLio
 
             for (int i = 0; i < toDeleteCount; i++)
             {
-                if (pool.IdleItems[i].gameObject)
-                    Destroy(pool.IdleItems[i].gameObject);
+                if (pool.IdleItems[i].mGameObject)
+                    Destroy(pool.IdleItems[i].mGameObject);
             }
             pool.IdleItems.RemoveRange(0, toDeleteCount);
         }

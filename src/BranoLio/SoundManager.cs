@@ -18,11 +18,6 @@ namespace BranoLio
         private static float mGlobalSoundsVolume = 1.00f;
 
         private static GameObject mGameObject;
-        /// <summary>
-        /// The component on mGameObject; only it runs the update loop, so an HQSound placed in a
-        /// scene does not advance fades twice.
-        /// </summary>
-        private static SoundManager mInstance;
 
         private static int mNextAudioID = 0;
         private static Dictionary<int, Audio> mMusicAudios = new Dictionary<int, Audio>();
@@ -74,7 +69,7 @@ namespace BranoLio
                 if (!mGameObject)
                 {
                     mGameObject = new GameObject("SoundManager");
-                    mInstance = mGameObject.AddComponent<SoundManager>();
+                    mGameObject.AddComponent<SoundManager>();
                     DontDestroyOnLoad(mGameObject);
                 }
 
@@ -194,9 +189,6 @@ namespace BranoLio
 
         private void Update()
         {
-            if (this != mInstance)
-                return;
-
             // Real time, so that fades and clean-up go on while timeScale is 0.
             float deltaTime = Time.unscaledDeltaTime;
             UpdateAudios(mMusicAudios, deltaTime);
