@@ -13,10 +13,6 @@ namespace AnyThinkAds.Api
         void onInterstitialAdShow(string placementId, ATCallbackInfo callbackInfo);
         void onInterstitialAdFailedToShow(string placementId);
         void onInterstitialAdClose(string placementId, ATCallbackInfo callbackInfo);
-        void onInterstitialAdClick(string placementId, ATCallbackInfo callbackInfo);
-        void onInterstitialAdStartPlayingVideo(string placementId, ATCallbackInfo callbackInfo);
-        void onInterstitialAdEndPlayingVideo(string placementId, ATCallbackInfo callbackInfo);
-        void onInterstitialAdFailedToPlayVideo(string placementId, string code, string message);
     }
 
     public class ATInterstitialAd

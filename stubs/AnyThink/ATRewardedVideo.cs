@@ -16,7 +16,6 @@ namespace AnyThinkAds.Api
         void onRewardedVideoAdPlayEnd(string placementId, ATCallbackInfo callbackInfo);
         void onRewardedVideoAdPlayFail(string placementId, string code, string message);
         void onRewardedVideoAdPlayClosed(string placementId, bool isReward, ATCallbackInfo callbackInfo);
-        void onRewardedVideoAdPlayClicked(string placementId, ATCallbackInfo callbackInfo);
         void onReward(string placementId, ATCallbackInfo callbackInfo);
     }
 

@@ -12,9 +12,9 @@ namespace DG.Tweening
             return new DG.Tweening.Sequence();
         }
 
-        public static List<Tween> TweensByTarget(object target, bool playingOnly = false)
+        public static List<Tween> TweensByTarget(object target)
         {
-            List<Tween> list = TweenRunner.ByTarget(target, playingOnly);
+            List<Tween> list = TweenRunner.ByTarget(target);
             return list.Count > 0 ? list : null;
         }
 

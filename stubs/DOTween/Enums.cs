@@ -1,7 +1,7 @@
 // Stand-in for DOTween (Demigiant): the enums the game names or that are the defaults of the calls it
 // makes. Only the values in use are declared: the eases the game picks (Ease), the loop kinds
-// (LoopType), the rotation modes (RotateMode: Fast = the shortest way, FastBeyond360 = the full given
-// angle), and DOPath's defaults (PathType.Linear, PathMode.Full3D).
+// (LoopType), and the rotation modes (RotateMode: Fast = the shortest way, FastBeyond360 = the full given
+// angle).
 namespace DG.Tweening
 {
     public enum Ease
@@ -28,15 +28,5 @@ namespace DG.Tweening
     {
         Fast,
         FastBeyond360
-    }
-
-    public enum PathType
-    {
-        Linear
-    }
-
-    public enum PathMode
-    {
-        Full3D
     }
 }

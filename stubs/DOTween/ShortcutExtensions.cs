@@ -2,11 +2,10 @@
 // (DOMove/DOMoveX and DOLocalMove/X/Y on the position, DOScale on the local scale, DORotate and
 // DOLocalRotate on the Euler angles, DOPath along waypoints) and DOKill, which kills the tweens whose
 // target is that component. Each shortcut makes a tween on the transform that reads its start value
-// when it begins (not when it is made) and writes the eased value every step. Snapping rounds the
-// written values to whole numbers. Rotation: Fast turns each axis the shortest way to the end angle;
-// FastBeyond360 turns by the full difference, so angles beyond 360 make whole turns. DOPath moves
-// through the waypoints in straight lines, from the position at its start, at an even speed along
-// the path's length (before the ease).
+// when it begins (not when it is made) and writes the eased value every step. Rotation: Fast turns
+// each axis the shortest way to the end angle; FastBeyond360 turns by the full difference, so angles
+// beyond 360 make whole turns. DOPath moves through the waypoints in straight lines, from the
+// position at its start, at an even speed along the path's length (before the ease).
 using System;
 using DG.Tweening.Core;
 using DG.Tweening.Plugins.Options;
@@ -17,16 +16,16 @@ namespace DG.Tweening
     public static class ShortcutExtensions
     {
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOMove(this Transform target, Vector3 endValue,
-            float duration, bool snapping = false)
+            float duration)
         {
             Vector3 start = default;
             return NewVectorTweener(target, duration,
                 () => start = target.position,
-                e => target.position = Snap(Lerp(start, endValue, e), snapping));
+                e => target.position = Lerp(start, endValue, e));
         }
 
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOMoveX(this Transform target, float endValue,
-            float duration, bool snapping = false)
+            float duration)
         {
             float start = 0f;
             return NewVectorTweener(target, duration,
@@ -34,22 +33,22 @@ namespace DG.Tweening
                 e =>
                 {
                     Vector3 p = target.position;
-                    p.x = Snap(start + (endValue - start) * e, snapping);
+                    p.x = start + (endValue - start) * e;
                     target.position = p;
                 });
         }
 
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOLocalMove(this Transform target, Vector3 endValue,
-            float duration, bool snapping = false)
+            float duration)
         {
             Vector3 start = default;
             return NewVectorTweener(target, duration,
                 () => start = target.localPosition,
-                e => target.localPosition = Snap(Lerp(start, endValue, e), snapping));
+                e => target.localPosition = Lerp(start, endValue, e));
         }
 
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOLocalMoveX(this Transform target, float endValue,
-            float duration, bool snapping = false)
+            float duration)
         {
             float start = 0f;
             return NewVectorTweener(target, duration,
@@ -57,13 +56,13 @@ namespace DG.Tweening
                 e =>
                 {
                     Vector3 p = target.localPosition;
-                    p.x = Snap(start + (endValue - start) * e, snapping);
+                    p.x = start + (endValue - start) * e;
                     target.localPosition = p;
                 });
         }
 
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOLocalMoveY(this Transform target, float endValue,
-            float duration, bool snapping = false)
+            float duration)
         {
             float start = 0f;
             return NewVectorTweener(target, duration,
@@ -71,7 +70,7 @@ namespace DG.Tweening
                 e =>
                 {
                     Vector3 p = target.localPosition;
-                    p.y = Snap(start + (endValue - start) * e, snapping);
+                    p.y = start + (endValue - start) * e;
                     target.localPosition = p;
                 });
         }
@@ -100,7 +99,7 @@ namespace DG.Tweening
         }
 
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration,
-            RotateMode mode = RotateMode.Fast)
+            RotateMode mode)
         {
             Vector3 start = default;
             Vector3 change = default;
@@ -113,9 +112,7 @@ namespace DG.Tweening
                 e => target.localEulerAngles = start + change * e);
         }
 
-        public static Tweener DOPath(this Transform target, Vector3[] path, float duration,
-            PathType pathType = PathType.Linear, PathMode pathMode = PathMode.Full3D, int resolution = 10,
-            Color? gizmoColor = null)
+        public static Tweener DOPath(this Transform target, Vector3[] path, float duration)
         {
             Vector3[] points = null;
             float[] lengths = null;   // lengths[i] = path length from points[0] to points[i]
@@ -135,9 +132,9 @@ namespace DG.Tweening
                 e => target.position = PointOnPath(points, lengths, e));
         }
 
-        public static int DOKill(this Component target, bool complete = false)
+        public static int DOKill(this Component target)
         {
-            return TweenRunner.KillByTarget(target, complete);
+            return TweenRunner.KillByTarget(target);
         }
 
         // ---- helpers ---------------------------------------------------------------------------
@@ -159,11 +156,6 @@ namespace DG.Tweening
         }
 
         private static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * t;
-
-        private static float Snap(float v, bool snapping) => snapping ? (float)Math.Round(v) : v;
-
-        private static Vector3 Snap(Vector3 v, bool snapping) =>
-            snapping ? new Vector3((float)Math.Round(v.x), (float)Math.Round(v.y), (float)Math.Round(v.z)) : v;
 
         private static Vector3 AngleChange(Vector3 from, Vector3 to, RotateMode mode)
         {

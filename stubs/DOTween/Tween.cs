@@ -268,22 +268,11 @@ namespace DG.Tweening
             if (sequenceParent == null) TweenRunner.Remove(this);
         }
 
-        /// <summary>Kill(complete): with complete it first goes to its end, firing its callbacks.</summary>
-        internal void KillTween(bool complete)
+        /// <summary>Kill: it stops where it is, without its callbacks.</summary>
+        internal void KillTween()
         {
             // A tween inside a sequence is controlled by the sequence only.
             if (!active || sequenceParent != null) return;
-            if (complete && loops >= 0 && !isComplete)
-            {
-                isBackwards = false;
-                if (!started)
-                {
-                    Begin(true);
-                    if (!active) return;
-                }
-                Advance(double.PositiveInfinity, true);
-                if (!active) return;
-            }
             KillSilently();
         }
     }

@@ -1,5 +1,5 @@
 // Stand-in for DOTween (Demigiant): TweenExtensions, the controls the game uses on a running tween:
-// Kill (with complete = true it first jumps to the end, firing OnComplete), Pause, Play (resumes in
+// Kill (the game passes complete only as false: it stops where it is), Pause, Play (resumes in
 // its current direction), PlayForward and PlayBackwards (a tween played backwards runs back to its
 // start and stops there, paused). A null or killed tween is ignored, and so is a tween inside a
 // sequence: the sequence controls it.
@@ -10,7 +10,7 @@ namespace DG.Tweening
         public static void Kill(this Tween t, bool complete = false)
         {
             if (t == null) return;
-            t.KillTween(complete);
+            t.KillTween();
         }
 
         public static T Pause<T>(this T t) where T : Tween

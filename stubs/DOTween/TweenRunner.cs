@@ -46,14 +46,13 @@ namespace DG.Tweening
         }
 
         /// <summary>The live tweens (not inside a sequence) whose target is <paramref name="target"/>.</summary>
-        internal static List<Tween> ByTarget(object target, bool playingOnly)
+        internal static List<Tween> ByTarget(object target)
         {
             var list = new List<Tween>();
             if (target == null) return list;
             foreach (Tween t in Tweens)
             {
-                if (t.active && t.sequenceParent == null && ReferenceEquals(t.target, target)
-                    && (!playingOnly || t.isPlaying))
+                if (t.active && t.sequenceParent == null && ReferenceEquals(t.target, target))
                 {
                     list.Add(t);
                 }
@@ -61,13 +60,13 @@ namespace DG.Tweening
             return list;
         }
 
-        internal static int KillByTarget(object target, bool complete)
+        internal static int KillByTarget(object target)
         {
             int count = 0;
-            foreach (Tween t in ByTarget(target, false))
+            foreach (Tween t in ByTarget(target))
             {
                 if (!t.active) continue;
-                t.KillTween(complete);
+                t.KillTween();
                 count++;
             }
             return count;

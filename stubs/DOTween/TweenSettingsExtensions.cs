@@ -1,6 +1,6 @@
 // Stand-in for DOTween (Demigiant): TweenSettingsExtensions, the chained settings the game uses:
-// SetEase (an Ease, or an AnimationCurve: null means the default ease, and since the engine's curve
-// cannot be evaluated any curve plays as OutQuad), OnStart/OnComplete (each replaces the previous
+// SetEase (an Ease, or an AnimationCurve: any curve, or null, plays as OutQuad, DOTween's default
+// ease, since the engine's curve cannot be evaluated), OnStart/OnComplete (each replaces the previous
 // callback), SetLoops (-1 = endless; Restart or Yoyo), SetDelay, SetUpdate(true) = run on unscaled
 // time, and a sequence's Append/AppendInterval (tweens go one after another on its timeline). Each
 // accepts a null tween and then does nothing. Ease applies to tweeners; a sequence's timeline is linear.
@@ -18,7 +18,7 @@ namespace DG.Tweening
 
         public static T SetEase<T>(this T t, AnimationCurve animCurve) where T : Tween
         {
-            if (t is Tweener tweener) tweener.ease = animCurve == null ? TweenRunner.DefaultEase : Ease.OutQuad;
+            if (t is Tweener tweener) tweener.ease = Ease.OutQuad;
             return t;
         }
 

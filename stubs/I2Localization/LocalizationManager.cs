@@ -13,9 +13,7 @@ namespace I2.Loc
             get { return "en"; }
         }
 
-        public static string GetTranslation(string Term, bool FixForRTL = true, int maxLineLengthForRTL = 0,
-            bool ignoreRTLnumbers = true, bool applyParameters = false, GameObject localParametersRoot = null,
-            string overrideLanguage = null, bool allowLocalizedParameters = true)
+        public static string GetTranslation(string Term)
         {
             // No table: the term is its own translation in every language.
             return Term;
@@ -23,10 +21,9 @@ namespace I2.Loc
 
         public static string GetTermTranslation(string Term, bool FixForRTL = true, int maxLineLengthForRTL = 0,
             bool ignoreRTLnumbers = true, bool applyParameters = false, GameObject localParametersRoot = null,
-            string overrideLanguage = null, bool allowLocalizedParameters = true)
+            string overrideLanguage = null)
         {
-            return GetTranslation(Term, FixForRTL, maxLineLengthForRTL, ignoreRTLnumbers, applyParameters,
-                localParametersRoot, overrideLanguage, allowLocalizedParameters);
+            return GetTranslation(Term);
         }
     }
 }

@@ -52,18 +52,16 @@ namespace SuperScrollView
 
     public class LoopGridView : MonoBehaviour
     {
-        // The grid's column count, set in the editor.
-        [SerializeField] private int mColumnCount = 4;
-
+        // The game's callback reads only the index; row and column are given as for a single column.
         public void InitGridView(int itemTotalCount, Func<LoopGridView, int, int, int, LoopGridViewItem> onGetItemByRowColumn)
         {
-            for (int i = 0; i < itemTotalCount; i++) onGetItemByRowColumn(this, i, i / mColumnCount, i % mColumnCount);
+            for (int i = 0; i < itemTotalCount; i++) onGetItemByRowColumn(this, i, i, 0);
         }
 
         public LoopGridViewItem NewListViewItem(string itemPrefabName) => ListItems.New<LoopGridViewItem>(this, itemPrefabName);
 
         // Every item is made, so scrolling to one changes nothing that the game reads.
-        public void MovePanelToItemByIndex(int itemIndex, float offsetX = 0, float offsetY = 0) { }
+        public void MovePanelToItemByIndex(int itemIndex) { }
     }
 
     public class ClickEventListener : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, IPointerUpHandler

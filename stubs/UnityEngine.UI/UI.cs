@@ -7,13 +7,9 @@ using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
+    // The stages of a canvas update; nothing here rebuilds a graphic, so none is named.
     public enum CanvasUpdate
     {
-        Prelayout,
-        Layout,
-        PostLayout,
-        PreRender,
-        LatePreRender
     }
 
     public abstract class Graphic : MonoBehaviour
@@ -76,13 +72,11 @@ namespace UnityEngine.UI
     {
         public enum ScaleMode
         {
-            ConstantPixelSize,
             ScaleWithScreenSize
         }
 
         public enum ScreenMatchMode
         {
-            MatchWidthOrHeight,
             Expand
         }
 

@@ -12,8 +12,7 @@ namespace UnityEngine
 
     public enum AudioRolloffMode
     {
-        Logarithmic,
-        Linear
+        Logarithmic
     }
 
     public sealed class AudioSource : Behaviour

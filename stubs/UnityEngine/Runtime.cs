@@ -113,8 +113,7 @@ namespace UnityEngine
     public enum RenderMode
     {
         ScreenSpaceOverlay,
-        ScreenSpaceCamera,
-        WorldSpace
+        ScreenSpaceCamera
     }
 
     // A canvas places and scales its transform so that its 1080 x 1920 rectangle fills the screen:
