@@ -1,7 +1,7 @@
 // Stand-in for the SuperScrollView asset's lists and its ClickEventListener helper. A list makes every
 // item through the game's callback (no virtualisation): NewListViewItem clones the item prefab named
 // in the call (the list's child of that name, as set up in the editor) under the list's
-// "Viewport/Content" (or the list itself) and shows it. ClickEventListener takes pointer events.
+// "Viewport/Content" (or the list itself) and shows it. ClickEventListener takes pointer clicks.
 using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -64,20 +64,17 @@ namespace SuperScrollView
         public void MovePanelToItemByIndex(int itemIndex) { }
     }
 
-    public class ClickEventListener : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, IPointerUpHandler
+    public class ClickEventListener : MonoBehaviour, IPointerClickHandler
     {
         private Action<GameObject> mClickedHandler;
-        private Action<GameObject> mPointerDownHandler;
-        private Action<GameObject> mPointerUpHandler;
 
         public static ClickEventListener Get(GameObject obj) => obj.GetComponent<ClickEventListener>() ?? obj.AddComponent<ClickEventListener>();
 
         public void SetClickEventHandler(Action<GameObject> handler) => mClickedHandler = handler;
-        public void SetPointerDownHandler(Action<GameObject> handler) => mPointerDownHandler = handler;
-        public void SetPointerUpHandler(Action<GameObject> handler) => mPointerUpHandler = handler;
+        // No event system here sends pointer presses to the UI, so these handlers are never called.
+        public void SetPointerDownHandler(Action<GameObject> handler) { }
+        public void SetPointerUpHandler(Action<GameObject> handler) { }
 
         public void OnPointerClick(PointerEventData eventData) => mClickedHandler?.Invoke(gameObject);
-        public void OnPointerDown(PointerEventData eventData) => mPointerDownHandler?.Invoke(gameObject);
-        public void OnPointerUp(PointerEventData eventData) => mPointerUpHandler?.Invoke(gameObject);
     }
 }

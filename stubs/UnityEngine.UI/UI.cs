@@ -59,13 +59,9 @@ namespace UnityEngine.UI
 
     public class Button : Selectable
     {
-        public class ButtonClickedEvent : UnityEvent
-        {
-        }
+        [SerializeField] private UnityEvent m_OnClick = new UnityEvent();
 
-        [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-
-        public ButtonClickedEvent onClick => m_OnClick;
+        public UnityEvent onClick => m_OnClick;
     }
 
     public class CanvasScaler : MonoBehaviour
@@ -90,9 +86,9 @@ namespace UnityEngine.UI
     {
     }
 
+    // Nothing here casts rays at the UI, so nothing asks a filter.
     public interface ICanvasRaycastFilter
     {
-        bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera);
     }
 }
 
@@ -123,22 +119,11 @@ namespace UnityEngine.EventSystems
 {
     public class PointerEventData
     {
-        public Vector2 position;
     }
 
+    // There is no event system here to send a click through this interface.
     public interface IPointerClickHandler
     {
-        void OnPointerClick(PointerEventData eventData);
-    }
-
-    public interface IPointerDownHandler
-    {
-        void OnPointerDown(PointerEventData eventData);
-    }
-
-    public interface IPointerUpHandler
-    {
-        void OnPointerUp(PointerEventData eventData);
     }
 
     // Routes pointer events to entries wired in the editor; here it is only switched on and off.

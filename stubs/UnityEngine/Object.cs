@@ -147,20 +147,20 @@ namespace UnityEngine
             return all.Length > 0 ? all[0] : default;
         }
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        public T[] GetComponentsInChildren<T>()
         {
             var found = new List<T>();
-            Collect(this, found, includeInactive);
+            Collect(this, found);
             return found.ToArray();
         }
 
-        private static void Collect<T>(GameObject go, List<T> found, bool includeInactive)
+        private static void Collect<T>(GameObject go, List<T> found)
         {
-            if (!includeInactive && !go.m_ActiveSelf) return;
+            if (!go.m_ActiveSelf) return;
             foreach (var c in go.m_Components)
                 if (c is T t && !c.m_Destroyed) found.Add(t);
             foreach (var child in go.m_Transform.m_Children)
-                Collect(child.gameObject, found, includeInactive);
+                Collect(child.gameObject, found);
         }
 
         public void SendMessage(string methodName, object value = null)
@@ -212,10 +212,9 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-        public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
         public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>();
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
-        public void SendMessage(string methodName, object value = null) => m_GameObject.SendMessage(methodName, value);
+        public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>();
+        public void SendMessage(string methodName) => m_GameObject.SendMessage(methodName);
     }
 
     public class Behaviour : Component
@@ -252,11 +251,7 @@ namespace UnityEngine
         public void StopAllCoroutines() => Engine.StopCoroutines(this);
     }
 
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour m_Owner;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
@@ -266,19 +261,19 @@ namespace UnityEngine
         internal int m_YieldFrame;
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float m_Seconds;
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
 
-    public sealed class WaitForSecondsRealtime : YieldInstruction
+    public sealed class WaitForSecondsRealtime
     {
         internal readonly float m_Seconds;
         public WaitForSecondsRealtime(float time) { m_Seconds = time; }
     }
 
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         public bool isDone { get; internal set; }
         public event Action<AsyncOperation> completed;

@@ -40,7 +40,6 @@ namespace UnityEngine
         internal Collision2D(Collider2D other) { collider = other; }
 
         public Collider2D collider { get; }
-        public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
     }
 
