@@ -79,7 +79,7 @@ public class MetaRuleTests
     }
 
     // Nothing is sold below its price: a 300-coin wallpaper and, once the coins are spent, a
-    // store booster say "NotEnoughCoin" and take nothing.
+    // store booster both say "NotEnoughCoin" and take nothing.
     [Fact]
     public void TooFewCoinsBuyNothing()
     {

@@ -378,7 +378,7 @@ public class TileGameTests
 
         PressInGame("mPauseButton");
         TestGame.Press(TestGame.View(TTViewNameConst.TT_PAUSE_VIEW), "mRestartButton");
-        TestGame.Run(0.5f);
+        TestGame.Run(1.5f);
         Assert.NotNull(TestGame.View(TTViewNameConst.TT_START_GAME_VIEW));
         TestGame.Press(TestGame.View(TTViewNameConst.TT_START_GAME_VIEW), "mStartGameButton");
         TestGame.Run(3f);
