@@ -43,6 +43,10 @@ namespace BrameTo
                             });
                     }
                 }
+                if (addCountFunc() && lastAction != null)
+                {
+                    lastAction();
+                }
                 UnityEngine.Object.Destroy(gameObject);
             });
         }

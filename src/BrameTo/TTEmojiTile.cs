@@ -59,8 +59,8 @@ namespace BrameTo
 
         private bool _mActive;
         /// <summary>
-        /// True from the start of a move until its OnComplete; while set, every move request
-        /// returns at once.
+        /// True from the start of a move until its OnComplete, or until the tile goes back to the
+        /// pool; while set, every move request returns at once.
         /// </summary>
         private bool _mIsMoving;
 
@@ -120,7 +120,7 @@ namespace BrameTo
 
             var moveTime = (endPos - posBegin).magnitude / MSpeed;
             
-            trans.DOLocalMove(endPos, moveTime)
+            _mMoveXTween = trans.DOLocalMove(endPos, moveTime)
                 .OnStart(() =>
                 {
                     // Raised to the top of its parent when the tween starts, so it draws above
@@ -135,7 +135,7 @@ namespace BrameTo
                 .SetEase(Ease.Linear);
 
             // Restores normal scale in case the 1.1 hover enlargement was still applied.
-            trans.DOScale(Vector3.one, moveTime);
+            _mMoveYTween = trans.DOScale(Vector3.one, moveTime);
 
             // Set after the tweens are created; DOTween runs their callbacks in later updates, so
             // the flag stays true until OnComplete clears it.
@@ -157,7 +157,7 @@ namespace BrameTo
             var posBegin = trans.localPosition;
             var moveTime = (_mFormerPositionInLevel - posBegin).magnitude / MSpeed;
             
-            trans.DOLocalMove(_mFormerPositionInLevel, moveTime)
+            _mMoveXTween = trans.DOLocalMove(_mFormerPositionInLevel, moveTime)
                 .OnStart(() =>
                 {
                     transform.SetAsLastSibling();
@@ -281,6 +281,7 @@ namespace BrameTo
             _mMoveYTween?.Kill();
             _mMoveXTween?.Kill();
             _mMoveYTween = _mMoveXTween = null;
+            _mIsMoving = false;
         }
         
         #endregion
@@ -332,7 +333,7 @@ namespace BrameTo
             _mFormerPositionInLevel = posBegin;
             var moveTime = (endPos - posBegin).magnitude / MSpeed;
             
-            trans.DOLocalMove(endPos, moveTime)
+            _mMoveXTween = trans.DOLocalMove(endPos, moveTime)
                 .OnStart(() =>
                 {
                     transform.SetAsLastSibling();
@@ -346,7 +347,7 @@ namespace BrameTo
                 })
                 .SetEase(Ease.Linear);
 
-            trans.DOScale(Vector3.one, moveTime);
+            _mMoveYTween = trans.DOScale(Vector3.one, moveTime);
 
             _mIsMoving = true;
         }
@@ -367,7 +368,7 @@ namespace BrameTo
             var posBegin = trans.localPosition;
             var moveTime = (_mFormerPositionInLevel - posBegin).magnitude / MSpeed;
             
-            trans.DOLocalMove(_mFormerPositionInLevel, moveTime)
+            _mMoveXTween = trans.DOLocalMove(_mFormerPositionInLevel, moveTime)
                 .OnStart(() =>
                 {
                     transform.SetAsLastSibling();

@@ -52,7 +52,7 @@ namespace BrameTo
                 for (int index = 0; index < layer.Tiles.Count; index++)
                 {
                     var x = index % layer.Width;
-                    var y = index / layer.Height;
+                    var y = index / layer.Width;
                     y = Math.Abs(y - 8);//txt的Tiles相反,所以调整一下
                     x++;
                     LayerTile newTile = new LayerTile();

@@ -144,7 +144,7 @@ namespace PrivaTix
             var shuffleList = new List<string>();
             var random = new Random();
             foreach (var name in tilesList) {
-                var idx = random.Next(shuffleList.Count);
+                var idx = random.Next(shuffleList.Count + 1);
                 shuffleList.Insert(idx, name);
             }
 

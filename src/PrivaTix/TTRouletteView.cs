@@ -159,7 +159,7 @@ namespace PrivaTix
         public void GetRewardTypeByAngle(float AngleZ)
         {
             float z = AngleZ % 360;
-            if (z > 360)
+            if (z >= 328.3f)
             {
                 z -= 360;
             }

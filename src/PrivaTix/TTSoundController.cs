@@ -112,7 +112,7 @@ namespace PrivaTix
 
         public static int PlayTileClick(bool ignoreDup = true)
         {
-            return PlaySound(TileClick);
+            return PlaySound(TileClick, ignoreDup: ignoreDup);
         }
 
         public static void PlayTilesEnter()

@@ -74,7 +74,7 @@ namespace PrivaTix
                 
                 var trans = itemTile.transform;
                 var formerPos = trans.localPosition;
-                tile.SetFormerPositionInStack(formerPos);
+                itemTile.SetFormerPositionInStack(formerPos);
                 var nextPos = GetPosInStackForIndex(i + 1);
                 trans.DOLocalMove(nextPos, 0.1f);
             }
@@ -245,7 +245,7 @@ namespace PrivaTix
 
                                 var trans = itemTile.transform;
                                 var formerPos = trans.localPosition;
-                                tile.SetFormerPositionInStack(formerPos);
+                                itemTile.SetFormerPositionInStack(formerPos);
 
                                 var nextPos = GetPosInStackForIndex(index);
                                 trans.DOLocalMove(nextPos, 0.15f);
@@ -275,8 +275,8 @@ namespace PrivaTix
                         if (Singleton<TTUserDataController>.Instance.UserBackPackData.PiggyBankCoin >= 1500)
                         {
                             Singleton<TTUserDataController>.Instance.UserBackPackData.PiggyBankCoin = 1500;
-                            Singleton<TTUserDataController>.Instance.SaveData();
                         }
+                        Singleton<TTUserDataController>.Instance.SaveData();
                         if(endPos.Count > groupId)
                         {
                             var startPos = endPos[groupId];

@@ -68,7 +68,7 @@ namespace PrivaTix
                 if (brother.IsMoving()) continue;
                 var trans = brother.transform;
                 var pos = trans.localPosition;
-                tile.SetFormerPositionInStack(pos);
+                brother.SetFormerPositionInStack(pos);
                 var targetPos = GetPosInStackForIndex(index + 1);
                 trans.DOLocalMove(targetPos, 0.1f);
             }
@@ -169,7 +169,7 @@ namespace PrivaTix
 
                                 var trans = otherStackTile.transform;
                                 var pos = trans.localPosition;
-                                tile.SetFormerPositionInStack(pos);
+                                otherStackTile.SetFormerPositionInStack(pos);
                                 var targetPos = GetPosInStackForIndex(otherStackTileIndex);
                                 trans.DOLocalMove(targetPos, 0.15f);
                             }

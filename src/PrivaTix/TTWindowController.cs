@@ -81,9 +81,14 @@ namespace PrivaTix
             if(dotweens != null && dotweens.Length > 0)
             {
                 //根据动画时间，决定销毁时间
+                var leftCount = dotweens.Length;
                 foreach(var dtween in dotweens)
                 {
                     dtween.DoCloseTween(() => {
+                        if (--leftCount > 0)
+                        {
+                            return;
+                        }
                         view.transform.SetParent(null);
                         CloseViewInternal(viewName);
                         closeAction?.Invoke();

@@ -20,7 +20,7 @@ namespace PrivaTix
         void Awake()
         {
             Transform parentTransform = gameObject.transform;
-            mFormerPosition = parentTransform.position.y;
+            mFormerPosition = parentTransform.localPosition.y;
             parentTransform.localPosition = new Vector3(parentTransform.localPosition.x, parentTransform.localPosition.y + 1969.5f, parentTransform.localPosition.z);
         }
 

@@ -113,6 +113,8 @@ namespace PrivaTix.GameView
                 return;
             }
 
+            mItemLock.gameObject.SetActive(false);
+            mItemCount.SetActive(true);
             if (Singleton<TTUserDataController>.Instance.UserBackPackData.ItemHintCount == 0)
             {
                 mItemPlus.gameObject.SetActive(true);

@@ -87,6 +87,8 @@ namespace PrivaTix.GameView
                 return;
             }
 
+            mItemLock.gameObject.SetActive(false);
+            mItemCount.SetActive(true);
             if (Singleton<TTUserDataController>.Instance.UserBackPackData.ItemRefreshCount == 0)
             {
                 mItemPlus.gameObject.SetActive(true);
