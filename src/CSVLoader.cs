@@ -41,7 +41,7 @@ public class CSVLoader {
 
     private CSVTable LoadCSVFromContent(string csvContent) {
         CSVTable p_csv_table = new CSVTable();
-        List<string> p_lines = new List<string>(csvContent.Replace(System.Environment.NewLine, "\r").Trim('\r').Replace("\r\r", "\r").Split('\r'));
+        List<string> p_lines = new List<string>(csvContent.Replace("\n", "\r").Trim('\r').Replace("\r\r", "\r").Split(new char[] { '\r' }, System.StringSplitOptions.RemoveEmptyEntries));
         string[] p_headers = p_lines[0].Split(',');
         foreach(string p_header in p_headers) {
             p_csv_table.AddHeaders(p_header);
@@ -59,7 +59,7 @@ public class CSVLoader {
 
     private CSVRecord CreateRecord(string[] t_headers, string[] t_fields) {
         CSVRecord p_csv_record = new CSVRecord();
-        for(int i = 0; i < t_headers.Length; i++) {
+        for(int i = 0; i < t_headers.Length && i < t_fields.Length; i++) {
             p_csv_record.AddField(t_headers[i], t_fields[i]);
         }
         return p_csv_record;

@@ -186,6 +186,6 @@ public class EmojiPackageButton : MonoBehaviour
 
     private void OnDestroy()
     {
-        mEmojiButton.DOKill();
+        mEmojiButton.transform.DOKill();
     }
 }

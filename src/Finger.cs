@@ -43,9 +43,9 @@ public class Finger : MonoBehaviour
     public void Shake(){
         sequence = DOTween.Sequence();
         Vector3 locaPos = transform.localPosition;
-        sequence.Append(transform.DOLocalMove(locaPos + new Vector3(locaPos.x+30, locaPos.y+20), 2f));
-        sequence.Append(transform.DOLocalMove(locaPos + new Vector3(locaPos.x - 20, locaPos.y + 20), 2f));
-        sequence.Append(transform.DOLocalMove(locaPos + new Vector3(locaPos.x + 10, locaPos.y - 40), 2.2f));
+        sequence.Append(transform.DOLocalMove(locaPos + new Vector3(30, 20), 2f));
+        sequence.Append(transform.DOLocalMove(locaPos + new Vector3(-20, 20), 2f));
+        sequence.Append(transform.DOLocalMove(locaPos + new Vector3(10, -40), 2.2f));
     }
 
     private void OnDestroy()

@@ -130,7 +130,7 @@ public class MovingTile : MonoBehaviour
 
     public void MoveBack(int times = 1)
     {
-        if (seq != null || IsTileMove())
+        if (seq != null && IsTileMove())
         {
             seq.PlayBackwards();
             backTime += (Singleton<TTZumaController>.Instance.GetFirstTimeGap()*times) / 2 / seq.timeScale;
@@ -169,7 +169,7 @@ public class MovingTile : MonoBehaviour
     IEnumerator WaitAndDestroy(float sec)
     {
         yield return new WaitForSeconds(sec);
-        Destroy(this);
+        Destroy(gameObject);
     }
 
     public void PauseMove()

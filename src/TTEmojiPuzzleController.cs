@@ -85,7 +85,7 @@ public class TTEmojiPuzzleController : Singleton<TTEmojiPuzzleController>
             TTUserDataController.Instance.UserLevelData.PuzzleGameCurrentLevel = 1;
         }
 
-        TTUserDataController.Instance.UserLevelData.PuzzleGameMaxLevel = TTUserDataController.Instance.UserLevelData.PuzzleGameCurrentLevel;
+        TTUserDataController.Instance.UserLevelData.PuzzleGameMaxLevel = Mathf.Max(TTUserDataController.Instance.UserLevelData.PuzzleGameMaxLevel, TTUserDataController.Instance.UserLevelData.PuzzleGameCurrentLevel);
         
         TTUserDataController.Instance.SaveData();
     }

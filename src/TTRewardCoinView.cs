@@ -59,6 +59,10 @@ public class TTRewardCoinView : MonoBehaviour
             {
                 DoOnMainThread.ExecuteOnMainThread.Enqueue(() =>
                 {
+                    if (isReceived)
+                    {
+                        return;
+                    }
                     TTSoundController.PlayButtonClick();
                     Singleton<TTRewardCoinController>.Instance.ReceiveCoin(2);
                     ShowCoinFlyAndCloseVew(Singleton<TTRewardCoinController>.Instance.baseCoinCount * 2);
@@ -113,7 +117,7 @@ public class TTRewardCoinView : MonoBehaviour
         _tweener.SetLoops(-1,LoopType.Yoyo);
         _tweener.Play();
         yield return new WaitForSeconds(0.4f);
-        _tweener.Pause();
+        _tweener.Kill();
     }
     
     private void InitText()
@@ -126,6 +130,10 @@ public class TTRewardCoinView : MonoBehaviour
     // signle-receive coin
     private void ReceiveCoin(GameObject obj)
     {
+        if (isReceived)
+        {
+            return;
+        }
         Singleton<TTRewardCoinController>.Instance.ReceiveCoin(1);
         ShowCoinFlyAndCloseVew(Singleton<TTRewardCoinController>.Instance.baseCoinCount);
     }

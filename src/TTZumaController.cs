@@ -711,7 +711,10 @@ public class TTZumaController : Singleton<TTZumaController>
         PauseWarning();
         foreach (var item in tileList)
         {
-            item.tileTrans.GetComponent<MovingTile>().PauseMove();
+            if (item.tileTrans != null)
+            {
+                item.tileTrans.GetComponent<MovingTile>().PauseMove();
+            }
         }
     }
 
@@ -727,7 +730,7 @@ public class TTZumaController : Singleton<TTZumaController>
         ContinueWarning();
         foreach (var item in tileList)
         {
-            if (item.tileTrans.GetComponent<MovingTile>().IsTileMove())
+            if (item.tileTrans != null && item.tileTrans.GetComponent<MovingTile>().IsTileMove())
             {
                 item.tileTrans.GetComponent<MovingTile>().ContinueMove();
             }

@@ -636,7 +636,7 @@ public class TinyGame : MonoBehaviour
 		finger.transform.SetAsLastSibling();
 		yield return new WaitForSeconds(1f);
 		ResetWatermelonTutorial();
-		yield return BuildWatermelonTutorial();
+		StartCoroutine(BuildWatermelonTutorial());
 	}
 
 	private void ResetWatermelonTutorial()
@@ -824,7 +824,7 @@ public class TinyGame : MonoBehaviour
 
 		UnityEngine.Object.Destroy(mZumaFinger);
 		mZumaTiles.Clear();
-		yield return StartCoroutine(BuildTiles());
+		StartCoroutine(BuildTiles());
 	}
 
 	public void MoveBack(int first, int second)
@@ -1107,7 +1107,7 @@ public class TinyGame : MonoBehaviour
 			UnityEngine.Object.Destroy(((item.tileTrans).gameObject));
 		}
 		UnityEngine.Object.Destroy(mKlotskiFinger);
-		yield return StartCoroutine(BuildKlotskiTutorial());
+		StartCoroutine(BuildKlotskiTutorial());
 	}
 
 	private void ResetKlotskiTutorial()

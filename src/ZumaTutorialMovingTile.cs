@@ -121,7 +121,7 @@ public class ZumaTutorialMovingTile : MonoBehaviour
     public void MoveBack(int times = 1)
     {
         
-        if (seq != null || IsTileMove())
+        if (seq != null && IsTileMove())
         {
             seq.PlayBackwards();
             backTime += TTZumaController.Instance.GetTileShowUpTime() * times/2;
@@ -162,7 +162,7 @@ public class ZumaTutorialMovingTile : MonoBehaviour
     IEnumerator WaitAndDestroy(float sec)
     {
         yield return new WaitForSeconds(sec);
-        Destroy(this);
+        Destroy(gameObject);
     }
 
     public void PauseMove()

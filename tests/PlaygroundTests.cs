@@ -436,7 +436,8 @@ public class PlaygroundTests
     }
 
     // J30: at a game's end the reward view takes one play and offers the coins won: receive (shown
-    // after 3 s) pays them once, double pays them twice by video; either way back to the playground.
+    // after 3 s) pays them once however often it is tapped, double pays them twice by video; either
+    // way back to the playground.
     [Fact]
     public void RewardViewTakesAPlayAndPaysTheCoinsOnceOrTwiceByVideo()
     {
@@ -460,6 +461,7 @@ public class PlaygroundTests
             {
                 Assert.False(reward.transform.Find("mReceiveText").gameObject.activeSelf);
                 TestGame.Run(3f);
+                Tap(reward, "mReceiveText");
                 Tap(reward, "mReceiveText");
             }
             else TestGame.Press(reward, "mDoubleReceiveButton");
