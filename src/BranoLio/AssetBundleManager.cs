@@ -61,7 +61,11 @@ namespace BranoLio
             mSceneAssetDicts.Clear();
             mSceneAssetBundle.Unload(true);
             mSceneAssetBundle = null;
-            mGameSceneBundle.Unload(true);
+            // A load stopped between its two bundles leaves the game scene bundle unset.
+            if (mGameSceneBundle)
+            {
+                mGameSceneBundle.Unload(true);
+            }
             mGameSceneBundle = null;
             Resources.UnloadUnusedAssets();
             System.GC.Collect();
@@ -203,7 +207,7 @@ namespace BranoLio
                 return shader;
             }
 
-            shader = mSceneAssetBundle.LoadAsset<Shader>(shaderName);
+            shader = mSceneAssetBundle ? mSceneAssetBundle.LoadAsset<Shader>(shaderName) : null;
             if (shader)
             {
                 return shader;

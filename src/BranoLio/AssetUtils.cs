@@ -119,8 +119,8 @@ namespace BranoLio
         private AssetUtils() { }
 
         /// <summary>
-        /// On first use it creates a GameObject named after the class, adds this component, builds
-        /// the dictionaries in Init and keeps the object across scene loads.
+        /// On first use it finds or creates a GameObject named after the class, adds this
+        /// component, builds the dictionaries in Init and keeps the object across scene loads.
         /// </summary>
         public static AssetUtils Instance
         {
@@ -133,9 +133,9 @@ namespace BranoLio
                     if(go == null)
                     {
                         go = new GameObject(name);
-                        _instance = go.AddComponent<AssetUtils>();
-                        _instance.Init();
                     }
+                    _instance = go.AddComponent<AssetUtils>();
+                    _instance.Init();
                     DontDestroyOnLoad(go);
                 }
                 return _instance;
@@ -287,9 +287,17 @@ namespace BranoLio
             _instance.assetBundles.TryGetValue(name, out assetBundle);
             if (assetBundle != null)
             {
-                // Unload(true) also destroys objects already loaded from the bundle.
+                // Unload(true) also destroys objects already loaded from the bundle, so their
+                // entries, now null, leave the name index.
                 assetBundle.Unload(true);
                 _instance.assetBundles.Remove(name);
+                foreach (var key in new List<string>(_instance.assets.Keys))
+                {
+                    if (_instance.assets[key] == null)
+                    {
+                        _instance.assets.Remove(key);
+                    }
+                }
             }
         }
         #endregion

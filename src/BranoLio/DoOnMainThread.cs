@@ -6,14 +6,15 @@
  */
 using System;
 using System.Collections;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using UnityEngine;
 namespace BranoLio
 {
     public class DoOnMainThread : MonoBehaviour
     {
-        public static readonly Queue<System.Action> ExecuteOnMainThread = new Queue<System.Action>();
-        public static readonly Queue<DelayedAction> DelayedOnMainThread = new Queue<DelayedAction>();
+        public static readonly ConcurrentQueue<System.Action> ExecuteOnMainThread = new ConcurrentQueue<System.Action>();
+        public static readonly ConcurrentQueue<DelayedAction> DelayedOnMainThread = new ConcurrentQueue<DelayedAction>();
 
         public class DelayedAction
         {
@@ -28,15 +29,14 @@ namespace BranoLio
 
         public void Update()
         {
-            // The loop checks Count again on each pass, so an action queued while the queue drains
-            // still runs in the same frame.
-            while (ExecuteOnMainThread.Count > 0)
+            // The queues are safe to fill from any thread. The loop tries the queue again on each
+            // pass, so an action queued while the queue drains still runs in the same frame.
+            while (ExecuteOnMainThread.TryDequeue(out var action))
             {
-                ExecuteOnMainThread.Dequeue().Invoke();
+                action.Invoke();
             }
-            while (DelayedOnMainThread.Count > 0)
+            while (DelayedOnMainThread.TryDequeue(out var act))
             {
-                DelayedAction act = DelayedOnMainThread.Dequeue();
                 StartCoroutine(DelayedInvoke(act._action, act._delay));
             }
 

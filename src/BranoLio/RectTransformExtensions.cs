@@ -33,7 +33,7 @@ namespace BranoLio
             var scaledRectPosition = rectTransform.position;
             var pivot = rectTransform.pivot;
             return new Rect(
-                scaledRectPosition.x + scaledSize.x * pivot.x,
+                scaledRectPosition.x - scaledSize.x * pivot.x,
                 scaledRectPosition.y - scaledSize.y * pivot.y,
                 scaledSize.x,
                 scaledSize.y);

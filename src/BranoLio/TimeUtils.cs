@@ -164,6 +164,10 @@ namespace BranoLio
         public static bool isNewDay(DateTime day)
         {
             DateTime now = DateTime.Now;
+            if (now.Date != day.Date)
+            {
+                return now.Date > day.Date;
+            }
             int hour = now.Hour - day.Hour;
             if(hour == 0)
             {

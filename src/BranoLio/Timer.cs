@@ -126,10 +126,11 @@ namespace BranoLio {
                 // Indexes of finished timers are collected instead of removed in place so the
                 // loop's indexes stay valid. isDone is read after the timer's own Update, so one
                 // that completes or is cancelled by its own callback is removed in this same
-                // frame.
-                for (int i = 0, c = _timers.Count; i < c; i++) {
+                // frame. The count is read on each pass, because a callback that cancels all
+                // timers empties the list.
+                for (int i = 0; i < _timers.Count; i++) {
                     _timers[i].Update();
-                    if (_timers[i].isDone) {
+                    if (i < _timers.Count && _timers[i].isDone) {
                         _timersToDelete.Add(i);
                     }
                 }
@@ -137,9 +138,12 @@ namespace BranoLio {
                 if (_timersToDelete.Count > 0) {
                     // Removing from the highest index down keeps the lower saved indexes pointing
                     // at the right items: with done indexes 1 and 3, removing 3 first leaves index
-                    // 1 unchanged.
+                    // 1 unchanged. Indexes saved before a callback cancelled all timers point past
+                    // the emptied list and are skipped.
                     for (int i = _timersToDelete.Count - 1; i >= 0; i--) {
-                        _timers.RemoveAt(_timersToDelete[i]);
+                        if (_timersToDelete[i] < _timers.Count) {
+                            _timers.RemoveAt(_timersToDelete[i]);
+                        }
                     }
                     _timersToDelete.Clear();
                 }

@@ -4,8 +4,7 @@
  * PopUpWindowDistance key gets an overlay canvas sorted above the others. Other keys become
  * camera-space canvases at that plane distance when the main camera is orthographic. Opening a
  * pop-up turns off raycast blocking and interaction on every other canvas's CanvasGroup, and
- * destroying a view turns them back on once the pop-up canvas is down to its last child. All state
- * is static.
+ * destroying the last view on the pop-up canvas turns them back on. All state is static.
  */
 using System;
 using System.Collections.Generic;
@@ -74,7 +73,10 @@ namespace BranoLio {
         /// <returns>The pop up view.</returns>
         /// <param name="viewName">View name.</param>
         public static GameObject ShowPopUpView(string viewName) {
-            // Other canvases stop taking input before the pop-up is instantiated.
+            // Other canvases stop taking input before the pop-up is instantiated. An earlier
+            // instance of the same pop-up is closed first, so its closing does not turn input
+            // back on under the new one.
+            CloseView(viewName);
             userInteractionEnabled(false);
             return ShowView(viewName, PopUpWindowDistance);
         }
@@ -103,7 +105,7 @@ namespace BranoLio {
             GameObject window;
             windows.TryGetValue(distance, out window);
             if (window != null) {
-                foreach (var item in window.GetComponentsInChildren<Transform>()) {
+                foreach (Transform item in window.transform) {
                     CloseView(item.gameObject);
                 }
             }
@@ -156,17 +158,19 @@ namespace BranoLio {
             GameObject window;
             if (windows.TryGetValue(PopUpWindowDistance, out window)) {
                 // In play mode the destroyed view remains a child until the end of the frame, so a
-                // count of 1 means it was the last one on the pop-up canvas.
-                if (window.transform != null && window.transform.childCount == 1) {
+                // count of 1 means it was the last one on the pop-up canvas; a view from another
+                // canvas, or one already taken off, leaves the pop-up canvas empty.
+                if (window != null && window.transform.childCount == (go != null && go.transform.parent == window.transform ? 1 : 0)) {
                     userInteractionEnabled(true);
                 }
             }
         }
         static void userInteractionEnabled(bool enabled) {
             foreach (KeyValuePair<int, GameObject> item in windows) {
-                if (item.Key != PopUpWindowDistance) {
+                if (item.Key != PopUpWindowDistance && item.Value != null) {
                     // Relies on every canvas having a CanvasGroup, which CreateCanvas adds. The
-                    // pop-up canvas is skipped so it stays usable.
+                    // pop-up canvas is skipped so it stays usable, and a destroyed canvas, which
+                    // GetWindow rebuilds, has nothing to block.
                     item.Value.GetComponent<CanvasGroup>().blocksRaycasts = enabled;
                     item.Value.GetComponent<CanvasGroup>().interactable = enabled;
                 }
@@ -229,9 +233,10 @@ namespace BranoLio {
                     canvas.planeDistance = distance;
                 } else {
                     canvas.renderMode = RenderMode.ScreenSpaceOverlay;
-                    // Without an orthographic main camera, the key becomes the overlay's
-                    // sortingOrder instead.
-                    canvas.sortingOrder = distance;
+                    // Without an orthographic main camera, the negated key becomes the overlay's
+                    // sortingOrder instead, so the background (100) still draws behind the normal
+                    // layer (10).
+                    canvas.sortingOrder = -distance;
                 }
             }
 
