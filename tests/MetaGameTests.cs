@@ -1,4 +1,4 @@
-// Home and the economy (J15–J23) and the ads (J31), each played from a fresh start.
+// Home and the economy and the ads, each played from a fresh start.
 using System.Collections.Generic;
 using System.Linq;
 using AnyThinkAds.Api;
@@ -111,7 +111,7 @@ public class MetaGameTests
         TestGame.Run(1f);
     }
 
-    // J15: the check-in marks today; a claim pays today's coins once; the next day's bonus opens by
+    // The check-in marks today; a claim pays today's coins once; the next day's bonus opens by
     // itself at the start and pays double for a video.
     [Fact]
     public void DailyBonusPaysOnceADayAndOpensByItselfTheNextDay()
@@ -143,7 +143,7 @@ public class MetaGameTests
         Assert.Empty(Engine.Errors);
     }
 
-    // J16: the store sells recall, hint and refresh for 100 coins each; its video pays 100 coins.
+    // The store sells recall, hint and refresh for 100 coins each; its video pays 100 coins.
     [Fact]
     public void StoreSellsBoostersForCoinsAndPaysCoinsForAVideo()
     {
@@ -162,7 +162,7 @@ public class MetaGameTests
         Assert.Empty(Engine.Errors);
     }
 
-    // J17: each video in the video-coin view pays 100 coins, shown on Home.
+    // Each video in the video-coin view pays 100 coins, shown on Home.
     [Fact]
     public void VideoCoinViewPaysAHundredCoinsAVideo()
     {
@@ -176,7 +176,7 @@ public class MetaGameTests
         Assert.Empty(Engine.Errors);
     }
 
-    // J18: the video view offers the booster that was asked for, and a video gives one of it.
+    // The video view offers the booster that was asked for, and a video gives one of it.
     [Fact]
     public void VideoViewGivesTheBoosterAskedFor()
     {
@@ -203,7 +203,7 @@ public class MetaGameTests
         Assert.Empty(Engine.Errors);
     }
 
-    // J19: a spin costs a video, turns the wheel for 5 s and pays the prize that stops under the
+    // A spin costs a video, turns the wheel for 5 s and pays the prize that stops under the
     // pointer at the top; spun on from where it stopped, every one of the six prizes is paid so.
     [Fact]
     public void RouletteSpinsPayThePrizeTheyStopOn()
@@ -234,7 +234,7 @@ public class MetaGameTests
         Assert.Empty(Engine.Errors);
     }
 
-    // J20: every fourth triple drops 35–49 coins into the bank, shown on its button in the level;
+    // Every fourth triple drops 35–49 coins into the bank, shown on its button in the level;
     // from 1000 coins, five videos let the bank pay out.
     [Fact]
     public void PiggyBankFillsFromTriplesAndPaysAfterFiveVideos()
@@ -262,7 +262,7 @@ public class MetaGameTests
         Assert.Empty(Engine.Errors);
     }
 
-    // J21: in the wallpaper list a locked wallpaper is bought for its coins and becomes the
+    // In the wallpaper list a locked wallpaper is bought for its coins and becomes the
     // background, an unlocked one is the background at once, a daily-bonus one sends to the bonus.
     [Fact]
     public void WallpapersAreBoughtPickedOrSentToTheDailyBonus()
@@ -296,7 +296,7 @@ public class MetaGameTests
         Assert.Empty(Engine.Errors);
     }
 
-    // J21: a wallpaper tried by video in a level is the background for that level only.
+    // A wallpaper tried by video in a level is the background for that level only.
     [Fact]
     public void TriedWallpaperLastsOneLevel()
     {
@@ -316,7 +316,7 @@ public class MetaGameTests
         Assert.Empty(Engine.Errors);
     }
 
-    // J22: a locked package is unlocked by a video and deals the next level; picked during a level,
+    // A locked package is unlocked by a video and deals the next level; picked during a level,
     // a package changes the tiles on the board and in the stack.
     [Fact]
     public void EmojiPackagesUnlockByVideoAndChangeTheTiles()
@@ -356,7 +356,7 @@ public class MetaGameTests
         Assert.Empty(Engine.Errors);
     }
 
-    // J22: a package unlocked by winning level 10 offers itself when level 11 starts; taken, its
+    // A package unlocked by winning level 10 offers itself when level 11 starts; taken, its
     // tiles are dealt.
     [Fact]
     public void PackageUnlockedByALevelOffersItselfAtTheNextStart()
@@ -382,7 +382,7 @@ public class MetaGameTests
         Assert.Empty(Engine.Errors);
     }
 
-    // J23: the music toggle stops and restarts the music, the sound toggle mutes and unmutes the
+    // The music toggle stops and restarts the music, the sound toggle mutes and unmutes the
     // effects, and both are kept; rate, legal, privacy and terms open.
     [Fact]
     public void SettingsToggleMusicAndSoundAndOpenTheLinks()
@@ -427,7 +427,7 @@ public class MetaGameTests
         Assert.Empty(Engine.Errors);
     }
 
-    // J31: a video pays only when it closes with its reward; once the network has no video to
+    // A video pays only when it closes with its reward; once the network has no video to
     // load, a video button says so and pays nothing.
     [Fact]
     public void VideosPayOnlyWhenWatchedAndRefuseWhenNoneIsLoaded()
@@ -456,7 +456,7 @@ public class MetaGameTests
         Assert.Empty(Engine.Errors);
     }
 
-    // J31: an interstitial follows the win of level 7 (the next level is even and past 3) once 90 s
+    // An interstitial follows the win of level 7 (the next level is even and past 3) once 90 s
     // have passed since the last ad.
     [Fact]
     public void InterstitialFollowsAWinOnceNinetySecondsHavePassed()
@@ -470,7 +470,7 @@ public class MetaGameTests
         Assert.Empty(Engine.Errors);
     }
 
-    // J31: banners show on the views that ask for them; on this 9:16 screen only a view that asks
+    // Banners show on the views that ask for them; on this 9:16 screen only a view that asks
     // regardless of the screen's shape gets one.
     [Fact]
     public void BannersShowOnTheViewsThatAskForThem()

@@ -1,4 +1,4 @@
-// The rules that Home's jobs and the ads rest on: the check-in's day count, the piggy bank's
+// The rules that Home and the ads rest on: the check-in's day count, the piggy bank's
 // thresholds, prices, and when an interstitial may follow a level.
 using System.Linq;
 using BranoLio;

@@ -209,7 +209,7 @@ public class PlaygroundTests
             for (int r = 0; r < rows; r++) Link(Tile(view, c, r), Tile(view, c + 1, (r + shift) % rows));
     }
 
-    // J24: Home shows the three cards with their plays left; the games open at level 17 (a popup
+    // Home shows the three cards with their plays left; the games open at level 17 (a popup
     // says so once); three plays a day, a fourth by video, then "used up today".
     [Fact]
     public void PlaygroundOpensAtLevel17WithThreePlaysADayAndAFourthByVideo()
@@ -263,7 +263,7 @@ public class PlaygroundTests
         Assert.Empty(Engine.Errors);
     }
 
-    // J25: choosing two alike removes them and pays a coin each; the chain closes up, and the tiles
+    // Choosing two alike removes them and pays a coin each; the chain closes up, and the tiles
     // that meet across the gap, alike, go too as a combo (two coins each); a tile reaching the hole
     // ends the game with the reward view.
     [Fact]
@@ -293,7 +293,7 @@ public class PlaygroundTests
         Assert.Empty(Engine.Errors);
     }
 
-    // J26: 48 tiles on a 7×7 grid; dragging tiles into the free cell until three alike form a chain
+    // 48 tiles on a 7×7 grid; dragging tiles into the free cell until three alike form a chain
     // clears them for a coin each; the 180 s clock ends the game with the reward view.
     [Fact]
     public void KlotskiDraggedTilesMakeAChainThatPaysACoinEachUntilTheClockEnds()
@@ -320,7 +320,7 @@ public class PlaygroundTests
         Assert.Empty(Engine.Errors);
     }
 
-    // J27: dropped fruit falls; two alike that touch merge into the next and score; fruit piled into
+    // Dropped fruit falls; two alike that touch merge into the next and score; fruit piled into
     // the warning line ends the game; one revive by video; then the reward view pays score/10 coins,
     // double by video, and the best score is kept.
     [Fact]
@@ -358,7 +358,7 @@ public class PlaygroundTests
         Assert.Empty(Engine.Errors);
     }
 
-    // J28: in the link-up puzzle's view, linking tiles of other chains turns the lines red and deals
+    // In the link-up puzzle's view, linking tiles of other chains turns the lines red and deals
     // the board again; linking every chain right pays a coin per linked tile and moves to the next
     // level; the 120 s clock ends the game.
     [Fact]
@@ -393,7 +393,7 @@ public class PlaygroundTests
         Assert.Empty(Engine.Errors);
     }
 
-    // J29: the pause view stops a game's clock and moves and shows the plays left; continue goes on;
+    // The pause view stops a game's clock and moves and shows the plays left; continue goes on;
     // quit returns to the playground without taking a play.
     [Fact]
     public void MiniGamePauseStopsTheGameContinueResumesQuitLeavesThePlay()
@@ -435,7 +435,7 @@ public class PlaygroundTests
         Assert.Empty(Engine.Errors);
     }
 
-    // J30: at a game's end the reward view takes one play and offers the coins won: receive (shown
+    // At a game's end the reward view takes one play and offers the coins won: receive (shown
     // after 3 s) pays them once however often it is tapped, double pays them twice by video; either
     // way back to the playground.
     [Fact]

@@ -4,7 +4,7 @@ using Xunit;
 
 public class StartTests
 {
-    // J01: after the start and a few frames, Home shows the level and the coins, and the loading
+    // After the start and a few frames, Home shows the level and the coins, and the loading
     // background is gone.
     [Fact]
     public void StartOpensHomeWithLevelAndCoins()
@@ -19,7 +19,7 @@ public class StartTests
         Assert.Empty(Engine.Errors);
     }
 
-    // J02: coins earned and a setting changed are on disk, and the next start shows them.
+    // Coins earned and a setting changed are on disk, and the next start shows them.
     [Fact]
     public void ProgressSurvivesARestart()
     {

@@ -84,7 +84,7 @@ public class TileGameTests
         return null;
     }
 
-    // J03: Play deals the level's JSON into layers that fly in; then the uncovered tiles can be tapped.
+    // Play deals the level's JSON into layers that fly in; then the uncovered tiles can be tapped.
     [Fact]
     public void PlayDealsTheLevelFromHome()
     {
@@ -99,7 +99,7 @@ public class TileGameTests
         Assert.Equal("LevelNum1", Button("mGameLevelName").GetComponent<TMPro.TextMeshProUGUI>().text);
     }
 
-    // J04: one item per viewable level, locked beyond the highest unlocked; only unlocked ones start.
+    // One item per viewable level, locked beyond the highest unlocked; only unlocked ones start.
     [Fact]
     public void LevelListStartsOnlyUnlockedLevels()
     {
@@ -128,7 +128,7 @@ public class TileGameTests
         Assert.Equal(TTLevelConfig.LoadFromJson("Level_2").amounts.Sum(a => a.count), Board().Count);
     }
 
-    // J05: only uncovered tiles move; a tile lands next to its like; three alike vanish.
+    // Only uncovered tiles move; a tile lands next to its like; three alike vanish.
     [Fact]
     public void TappedTilesGroupInTheStackAndTriplesVanish()
     {
@@ -149,7 +149,7 @@ public class TileGameTests
         Assert.Equal(tiles - 3 - Stack().Count, Board().Count);
     }
 
-    // J06: an empty board and stack open the finish view; the level and the highest level go up and are saved.
+    // An empty board and stack open the finish view; the level and the highest level go up and are saved.
     [Fact]
     public void WinningOpensTheFinishViewAndSavesTheNextLevel()
     {
@@ -176,7 +176,7 @@ public class TileGameTests
         Assert.Equal("LevelNum2", TestGame.Text(TestGame.View(TTViewNameConst.TT_HOME_VIEW), "mGameLevelText"));
     }
 
-    // J06: the finish view's Continue goes on to the next level (level 7 deals Level_2, as the
+    // The finish view's Continue goes on to the next level (level 7 deals Level_2, as the
     // five level files cycle), Restart plays the level again and Home leaves it.
     [Fact]
     public void FinishViewContinuesRestartsAndGoesHome()
@@ -204,7 +204,7 @@ public class TileGameTests
         Assert.NotNull(TestGame.View(TTViewNameConst.TT_HOME_VIEW));
     }
 
-    // J07: a full stack without a triple opens the failed view, with only the revive for 3 s, then
+    // A full stack without a triple opens the failed view, with only the revive for 3 s, then
     // Close and Restart too; revive sends three tiles back.
     [Fact]
     public void FullStackFailsAndAVideoRevives()
@@ -225,7 +225,7 @@ public class TileGameTests
         Assert.NotEmpty(Uncovered());
     }
 
-    // J07: Close restarts the level and goes Home; Restart goes to the start-game view.
+    // Close restarts the level and goes Home; Restart goes to the start-game view.
     [Fact]
     public void FailedViewClosesToHomeAndRestarts()
     {
@@ -245,7 +245,7 @@ public class TileGameTests
         Assert.Empty(Stack());
     }
 
-    // J08: from level 5 a hint sends three matching tiles to the stack; at 0 the store opens.
+    // From level 5 a hint sends three matching tiles to the stack; at 0 the store opens.
     [Fact]
     public void HintSendsThreeMatchingTilesAndOpensTheStoreWhenUsedUp()
     {
@@ -266,7 +266,7 @@ public class TileGameTests
         Assert.NotNull(TestGame.View(TTViewNameConst.TT_STORE_VIEW));
     }
 
-    // J09: recall sends the stack's last tile back to its place; an empty stack toasts.
+    // Recall sends the stack's last tile back to its place; an empty stack toasts.
     [Fact]
     public void RecallReturnsTheLastTileToItsPlace()
     {
@@ -285,7 +285,7 @@ public class TileGameTests
         Assert.Equal(4, Data.UserBackPackData.ItemRecallCount);
     }
 
-    // J10: from level 7 refresh reshuffles the remaining board tiles.
+    // From level 7 refresh reshuffles the remaining board tiles.
     [Fact]
     public void RefreshReshufflesTheBoard()
     {
@@ -299,7 +299,7 @@ public class TileGameTests
         Assert.Equal(4, Data.UserBackPackData.ItemRefreshCount);
     }
 
-    // J11: the eighth slot, bought for 300 coins, lets the stack hold 8; too few coins toasts.
+    // The eighth slot, bought for 300 coins, lets the stack hold 8; too few coins toasts.
     [Fact]
     public void EighthSlotBoughtWithCoinsHoldsAnEighthTile()
     {
@@ -331,7 +331,7 @@ public class TileGameTests
         Assert.Equal(8, Stack().Count);
     }
 
-    // J11: the start-game view's video unlocks the slot (5 a day); Home locks it again.
+    // The start-game view's video unlocks the slot (5 a day); Home locks it again.
     [Fact]
     public void EighthSlotByVideoLastsUntilHome()
     {
@@ -352,7 +352,7 @@ public class TileGameTests
         Assert.True(Button("UnlockNewPlaceButton").activeSelf);
     }
 
-    // J12: the pause view stops the clock; continue goes on, video pays, home leaves the level.
+    // The pause view stops the clock; continue goes on, video pays, home leaves the level.
     [Fact]
     public void PauseStopsTheClockAndItsButtonsWork()
     {
@@ -390,7 +390,7 @@ public class TileGameTests
         Assert.Empty(Board());
     }
 
-    // J13: levels 1, 3, 5 and 7 open the tutorial, which plays its demo on the guide levels;
+    // Levels 1, 3, 5 and 7 open the tutorial, which plays its demo on the guide levels;
     // closing it advances the saved step.
     [Fact]
     public void TutorialPlaysAtItsLevelsAndAdvancesTheStep()
@@ -412,7 +412,7 @@ public class TileGameTests
         }
     }
 
-    // J14: the clock starts at the first triple, runs down, and the stars follow the time left.
+    // The clock starts at the first triple, runs down, and the stars follow the time left.
     [Fact]
     public void ClockRunsFromTheFirstTripleAndSetsTheStars()
     {
