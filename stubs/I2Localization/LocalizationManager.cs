@@ -1,5 +1,5 @@
 // Stand-in for I2 Localization's LocalizationManager: looks terms up in the game's translation
-// table. That table (the I2Languages asset) is not in the first commit, so every term translates
+// table. That table (the I2Languages asset) is not here, so every term translates
 // to itself, and the current language is English ("en"). The parameters mirror the calls in src/;
 // with English (not right-to-left) and no parameters applied, none of them changes the result.
 using UnityEngine;

@@ -2,7 +2,7 @@
 // Step() runs one frame of 1/60 s of simulated time: pending Starts, Updates, coroutines, tweens,
 // physics, audio, then the destroys of that frame. It also keeps the scene's objects, runs the
 // lifecycle messages by name with Unity's order, deep-copies objects for Instantiate and fills a
-// component's empty serialized references as the editor's UI menu would (DESIGN.md).
+// component's empty serialized references as the editor's UI menu would.
 using System;
 using System.Collections;
 using System.Collections.Generic;
