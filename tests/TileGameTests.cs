@@ -26,12 +26,12 @@ public class TileGameTests
         TestGame.Run(1f);
     }
 
-    private static GameObject Button(string name) => GameObject.Find(name);
+    private static GameObject Find(string name) => GameObject.Find(name);
 
     // Presses a button on the game canvas, and lets a frame pass.
     private static void PressInGame(string name)
     {
-        Button(name).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Find(name).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
         TestGame.Run(0.1f);
     }
 
@@ -96,7 +96,7 @@ public class TileGameTests
         Assert.Equal(level.amounts.Sum(a => a.count), Board().Count);
         Assert.NotEmpty(Uncovered());
         Assert.True(Uncovered().Count < Board().Count);
-        Assert.Equal("LevelNum1", Button("mGameLevelName").GetComponent<TMPro.TextMeshProUGUI>().text);
+        Assert.Equal("LevelNum1", Find("mGameLevelName").GetComponent<TMPro.TextMeshProUGUI>().text);
     }
 
     // One item per viewable level, locked beyond the highest unlocked; only unlocked ones start.
@@ -304,7 +304,7 @@ public class TileGameTests
     public void EighthSlotBoughtWithCoinsHoldsAnEighthTile()
     {
         PlayLevel(3, coins: 299);
-        var unlock = Button("UnlockNewPlaceButton");
+        var unlock = Find("UnlockNewPlaceButton");
         PressInGame("UnlockNewPlaceButton");
         TestGame.Press(TestGame.View(TTViewNameConst.TT_UNLOCK_STACK_SPACE_VIEW), "mPurchaseButton");
         TestGame.Run(0.1f);
@@ -349,7 +349,7 @@ public class TileGameTests
         TTWindowController.ShowNormalView(TTViewNameConst.TT_HOME_VIEW);
         TestGame.Run(0.5f);
         Assert.False(Data.UserSettingData.IsStackSpaceUnlock);
-        Assert.True(Button("UnlockNewPlaceButton").activeSelf);
+        Assert.True(Find("UnlockNewPlaceButton").activeSelf);
     }
 
     // The pause view stops the clock; continue goes on, video pays, home leaves the level.
@@ -363,9 +363,9 @@ public class TileGameTests
         PressInGame("mPauseButton");
         var pause = TestGame.View(TTViewNameConst.TT_PAUSE_VIEW);
         Assert.Equal("LevelNum2", TestGame.Text(pause, "mLevelTxt"));
-        float fill = Button("mProgressImg").GetComponent<UnityEngine.UI.Image>().fillAmount;
+        float fill = Find("mProgressImg").GetComponent<UnityEngine.UI.Image>().fillAmount;
         TestGame.Run(5f);
-        Assert.Equal(fill, Button("mProgressImg").GetComponent<UnityEngine.UI.Image>().fillAmount);
+        Assert.Equal(fill, Find("mProgressImg").GetComponent<UnityEngine.UI.Image>().fillAmount);
 
         TestGame.Press(pause, "mVideoButton");
         TestGame.Run(0.1f);
@@ -374,7 +374,7 @@ public class TileGameTests
         TestGame.Press(pause, "mContinueButton");
         TestGame.Run(1f);
         Assert.Null(TestGame.View(TTViewNameConst.TT_PAUSE_VIEW));
-        Assert.True(Button("mProgressImg").GetComponent<UnityEngine.UI.Image>().fillAmount < fill);
+        Assert.True(Find("mProgressImg").GetComponent<UnityEngine.UI.Image>().fillAmount < fill);
 
         PressInGame("mPauseButton");
         TestGame.Press(TestGame.View(TTViewNameConst.TT_PAUSE_VIEW), "mRestartButton");
@@ -417,7 +417,7 @@ public class TileGameTests
     public void ClockRunsFromTheFirstTripleAndSetsTheStars()
     {
         PlayLevel(2);
-        var status = Button("mGameStatus").GetComponent<PrivaTix.GameView.GameStatus>();
+        var status = Find("mGameStatus").GetComponent<PrivaTix.GameView.GameStatus>();
         TestGame.Run(5f);
         Assert.Equal(3, status.GetStarCount());
         MetaGameTests.PlayTriples(1);
