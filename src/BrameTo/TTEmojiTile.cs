@@ -51,8 +51,8 @@ namespace BrameTo
         /// </summary>
         private int _mFormerSiblingIndex;
         
-        private Tween _mMoveYTween;
-        private Tween _mMoveXTween;
+        private Tween _mScaleTween;
+        private Tween _mMoveTween;
 
         private int _mLayoutLayer;
         private Vector2 _mLayoutPos;
@@ -120,7 +120,7 @@ namespace BrameTo
 
             var moveTime = (endPos - posBegin).magnitude / MSpeed;
             
-            _mMoveXTween = trans.DOLocalMove(endPos, moveTime)
+            _mMoveTween = trans.DOLocalMove(endPos, moveTime)
                 .OnStart(() =>
                 {
                     // Raised to the top of its parent when the tween starts, so it draws above
@@ -135,7 +135,7 @@ namespace BrameTo
                 .SetEase(Ease.Linear);
 
             // Restores normal scale in case the 1.1 hover enlargement was still applied.
-            _mMoveYTween = trans.DOScale(Vector3.one, moveTime);
+            _mScaleTween = trans.DOScale(Vector3.one, moveTime);
 
             // Set after the tweens are created; DOTween runs their callbacks in later updates, so
             // the flag stays true until OnComplete clears it.
@@ -157,7 +157,7 @@ namespace BrameTo
             var posBegin = trans.localPosition;
             var moveTime = (_mFormerPositionInLevel - posBegin).magnitude / MSpeed;
             
-            _mMoveXTween = trans.DOLocalMove(_mFormerPositionInLevel, moveTime)
+            _mMoveTween = trans.DOLocalMove(_mFormerPositionInLevel, moveTime)
                 .OnStart(() =>
                 {
                     transform.SetAsLastSibling();
@@ -278,9 +278,9 @@ namespace BrameTo
 
         public void OnDispose()
         {
-            _mMoveYTween?.Kill();
-            _mMoveXTween?.Kill();
-            _mMoveYTween = _mMoveXTween = null;
+            _mScaleTween?.Kill();
+            _mMoveTween?.Kill();
+            _mScaleTween = _mMoveTween = null;
             _mIsMoving = false;
         }
         
@@ -333,7 +333,7 @@ namespace BrameTo
             _mFormerPositionInLevel = posBegin;
             var moveTime = (endPos - posBegin).magnitude / MSpeed;
             
-            _mMoveXTween = trans.DOLocalMove(endPos, moveTime)
+            _mMoveTween = trans.DOLocalMove(endPos, moveTime)
                 .OnStart(() =>
                 {
                     transform.SetAsLastSibling();
@@ -347,7 +347,7 @@ namespace BrameTo
                 })
                 .SetEase(Ease.Linear);
 
-            _mMoveYTween = trans.DOScale(Vector3.one, moveTime);
+            _mScaleTween = trans.DOScale(Vector3.one, moveTime);
 
             _mIsMoving = true;
         }
@@ -368,7 +368,7 @@ namespace BrameTo
             var posBegin = trans.localPosition;
             var moveTime = (_mFormerPositionInLevel - posBegin).magnitude / MSpeed;
             
-            _mMoveXTween = trans.DOLocalMove(_mFormerPositionInLevel, moveTime)
+            _mMoveTween = trans.DOLocalMove(_mFormerPositionInLevel, moveTime)
                 .OnStart(() =>
                 {
                     transform.SetAsLastSibling();
