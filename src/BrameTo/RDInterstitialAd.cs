@@ -15,7 +15,7 @@ namespace BrameTo
         public abstract void Init();
         public abstract bool IsLoaded();
         public abstract void Load();
-        public abstract void Show(Action onReward, string placement = null);
+        public abstract void Show(Action onClose, string placement = null);
     }
 
     public class ToponInterstitialAd : RDInterstitialAd, ATInterstitialAdListener
@@ -26,7 +26,7 @@ namespace BrameTo
         /// <summary>
         /// Callback given to Show and run on close; it stays set until the next Show replaces it.
         /// </summary>
-        private Action mOnRewardAction;
+        private Action mOnCloseAction;
 
         public ToponInterstitialAd(string name, string id)
         {
@@ -54,12 +54,12 @@ namespace BrameTo
             ATInterstitialAd.Instance.loadInterstitialAd(mPlacementId, extra);
         }
 
-        public override void Show(Action onReward, string placement = null)
+        public override void Show(Action onClose, string placement = null)
         {
             // Load and error events report the fixed name, while show and click events report this
             // one; Show(cb, "level_end") reports "level_end" and Show(cb) reports "INTER".
             mShowedPlacementName = placement == null ? mPlacementName : placement;
-            mOnRewardAction = onReward;
+            mOnCloseAction = onClose;
             ATInterstitialAd.Instance.showInterstitialAd(mPlacementId);
         }
 
@@ -92,7 +92,7 @@ namespace BrameTo
             // continues.
             Load();
 
-            mOnRewardAction?.Invoke();
+            mOnCloseAction?.Invoke();
         }
 
         public void onInterstitialAdClick(string placementId, AnyThinkAds.Api.ATCallbackInfo callbackInfo)
