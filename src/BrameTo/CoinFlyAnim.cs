@@ -21,9 +21,9 @@ namespace BrameTo
             randomStartPos += UnityEngine.Random.insideUnitCircle * RandomPos;
             transform.localPosition = randomStartPos;
             targetPos.z = transform.position.z;
-            var tempEx = UnityEngine.Random.insideUnitCircle * ExplosionSpeed;
-            var exPlosionPos = transform.position + (Vector3)tempEx * (ExplosionTime * Mathf.Sqrt(Mathf.Clamp01(Mathf.Abs(targetPos.y - transform.position.y) / 5)));
-            var path = BezierUtils.GetBeizerList(transform.position, exPlosionPos, targetPos, 16);
+            var explosionOffset = UnityEngine.Random.insideUnitCircle * ExplosionSpeed;
+            var explosionPos = transform.position + (Vector3)explosionOffset * (ExplosionTime * Mathf.Sqrt(Mathf.Clamp01(Mathf.Abs(targetPos.y - transform.position.y) / 5)));
+            var path = BezierUtils.GetBeizerList(transform.position, explosionPos, targetPos, 16);
             var pathLen = Mathf.Sqrt(BezierUtils.GetBeizerPathDistance(path) / 5);
             transform.DOPath(path, 5.0f / MoveSpeed * pathLen).SetEase(AnimCurve).SetUpdate(true).OnComplete(() =>
             {
