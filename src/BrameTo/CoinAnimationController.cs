@@ -55,7 +55,7 @@ namespace BrameTo
             {
                 for (int i = 0; i < FlyPerCount && curCount < count; i++, curCount++)
                 {
-                    Transform item = UnityEngine.Object.Instantiate(objPrefab, WindowManager.GetWindow(80).transform).transform;
+                    Transform item = UnityEngine.Object.Instantiate(objPrefab, WindowManager.GetWindow(TTWindowController.TT_POPUP_CANVAS_LAYER).transform).transform;
                     item.position = worldPos;
                     item.GetComponent<CoinFlyAnim>().ShowFlyAnim(targetTxt, targetPos, isPlayCoinSound, () =>
                     {
