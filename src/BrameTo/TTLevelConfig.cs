@@ -33,8 +33,7 @@ namespace BrameTo
         private static TTLevelConfig LoadFromPath(string path)
         {
             var json = Resources.Load<TextAsset>(path);
-            var data = json.text;
-            var utf8Bytes = System.Text.Encoding.UTF8.GetBytes(data);
+            var utf8Bytes = System.Text.Encoding.UTF8.GetBytes(json.text);
             var srcLevel = JsonMapper.ToObject<Level>(System.Text.Encoding.UTF8.GetString(utf8Bytes));
             var result = ScriptableObject.CreateInstance<TTLevelConfig>();
             result.layers = new List<LevelLayer>();
