@@ -11,7 +11,7 @@ namespace BranoLio
     public class CoroutineUtils
     {
         //延时至轴最后时调用
-        public static IEnumerator DelayActionRealtime(float time,Action callback2)
+        public static IEnumerator DelayActionRealtime(float time,Action callback)
         {
             // A time of 0 or less calls the callback on the first step without waiting; the
             // realtime wait ignores Time.timeScale, so it still fires while the game is paused.
@@ -19,67 +19,67 @@ namespace BranoLio
             {
                 yield return new WaitForSecondsRealtime(time);
             }
-            callback2?.Invoke();
+            callback?.Invoke();
         }
         //延时至轴最后时调用
-        public static IEnumerator DelayAction(float time, Action callback2)
+        public static IEnumerator DelayAction(float time, Action callback)
         {
             if (time > 0)
             {
                 yield return new WaitForSeconds(time);
             }
-            callback2?.Invoke();
+            callback?.Invoke();
         }
         //延时帧调用
-        public static IEnumerator DelayFrameAction(int frame, Action callback2)
+        public static IEnumerator DelayFrameAction(int frame, Action callback)
         {
             // frame 2 yields twice, so the callback runs two frames later; 0 or less runs it at
             // once.
             while (frame-- > 0)
                 yield return null;
 
-            callback2?.Invoke();
+            callback?.Invoke();
         }
         //延时至轴最后时反复调用
-        public static IEnumerator LoopAction(int time, float interval, Action callback2, bool executeOnStart = true)
+        public static IEnumerator LoopAction(int time, float interval, Action callback, bool executeOnStart = true)
         {
             // Counts calls down: time 3 with executeOnStart gives one call at once and two more
             // after each interval. A negative count, or 0 with executeOnStart, never reaches 0, so
             // calls repeat until the coroutine is stopped.
-            if (callback2 != null)
+            if (callback != null)
             {
                 if (executeOnStart)
                 {
                     time--;
-                    callback2();
+                    callback();
                 }
 
                 while (time != 0)
                 {
                     yield return new WaitForSeconds(interval);
                     time--;
-                    callback2();
+                    callback();
                 }
             }
 
         }
         // 反复调用，可调用多次
-        public static IEnumerator LoopActionRealTime(int time, float interval, Action callback2, bool executeOnStart = true)
+        public static IEnumerator LoopActionRealTime(int time, float interval, Action callback, bool executeOnStart = true)
         {
             // Same counting as LoopAction, but the interval is measured in unscaled time.
-            if (callback2 != null)
+            if (callback != null)
             {
                 if (executeOnStart)
                 {
                     time--;
-                    callback2();
+                    callback();
                 }
 
                 while (time != 0)
                 {
                     yield return new WaitForSecondsRealtime(interval);
                     time--;
-                    callback2();
+                    callback();
                 }
             }
 

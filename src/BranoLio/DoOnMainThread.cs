@@ -20,10 +20,10 @@ namespace BranoLio
         {
             public Action _action { get; }
             public float _delay { get; }
-            public DelayedAction(Action act, float dey)
+            public DelayedAction(Action action, float delay)
             {
-                _action = act;
-                _delay = dey;
+                _action = action;
+                _delay = delay;
             }
         }
 

@@ -150,9 +150,9 @@ namespace BranoLio
             return (int)(datetime1.Date - datetime2.Date).Days;
         }
 
-        public static long Day0(long ticks)
+        public static long Day0(long utcSeconds)
         {
-            DateTime datetime1 = ConvertUTCSecondToDateTime(ticks);
+            DateTime datetime1 = ConvertUTCSecondToDateTime(utcSeconds);
             return ConvertDateTimeToUTC(new DateTime(datetime1.Year, datetime1.Month, datetime1.Day));
         }
 
@@ -203,11 +203,11 @@ namespace BranoLio
             return string.Format("{0}\"", content);
         }
 
-        public static long GetTimeStamp(bool bflag = false)
+        public static long GetTimeStamp(bool inSeconds = false)
         {
             TimeSpan ts = DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, 0);
             long ret;
-            if (bflag)
+            if (inSeconds)
                 ret = Convert.ToInt64(ts.TotalSeconds);
             else
                 ret = Convert.ToInt64(ts.TotalMilliseconds);
