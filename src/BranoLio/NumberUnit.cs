@@ -49,20 +49,20 @@ namespace BranoLio
             CSVTable table = loader.LoadCSV("CSVTable/Units");
             foreach (var record in table.Records)
             {
-                NumberUnitModel cardModel = new NumberUnitModel();
-                foreach (var m in table.Headers)
+                NumberUnitModel unitModel = new NumberUnitModel();
+                foreach (var header in table.Headers)
                 {
-                    if (String.Equals(m, "id"))
+                    if (String.Equals(header, "id"))
                     {
-                        cardModel.ID = Convert.ToInt32(record.GetField(m));
+                        unitModel.ID = Convert.ToInt32(record.GetField(header));
                     }
-                    else if (String.Equals(m, "abbr"))
+                    else if (String.Equals(header, "abbr"))
                     {
 
-                        cardModel.Name = record.GetField(m);
+                        unitModel.Name = record.GetField(header);
                     }
                 }
-                unitList.Add(cardModel);
+                unitList.Add(unitModel);
             }
         }
 

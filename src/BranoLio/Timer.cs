@@ -352,9 +352,9 @@ namespace BranoLio {
                 Timer.Init();
             }
 
-            // This int counts completed intervals and is not a Timer. It and isFinished are shared
+            // This int counts completed intervals. It and isFinished are shared
             // across all firings through the local function.
-            int timer = 0;
+            int completedCount = 0;
             Timer timerAction = null;
             bool isFinished = false;
 
@@ -362,7 +362,7 @@ namespace BranoLio {
                 // This branch runs when the count was already met: a count of 0 or less on the
                 // first call, or a firing after executeOnStart used up the count. onComplete is
                 // skipped and only the finish runs.
-                if (timer >= count) {
+                if (completedCount >= count) {
                     Timer.Cancel(timerAction);
                     if (!isFinished) {
                         onFinished?.Invoke();
@@ -373,7 +373,7 @@ namespace BranoLio {
                     // Example: count 3 with executeOnStart. The immediate call takes the counter
                     // to 1, the next two intervals take it to 2 and 3, and that third call cancels
                     // and runs onFinished, so onComplete runs three times in total.
-                    if (++timer >= count) {
+                    if (++completedCount >= count) {
                         Timer.Cancel(timerAction);
                         if (!isFinished) {
                             onFinished?.Invoke();
@@ -525,12 +525,12 @@ namespace BranoLio {
                 Timer.Init();
             }
 
-            int timer = 0;
+            int completedCount = 0;
             Timer timerAction = null;
             bool isFinished = false;
 
             void loopCompleted() {
-                if (timer >= count) {
+                if (completedCount >= count) {
                     Timer.Cancel(timerAction);
                     if (!isFinished) {
                         onFinished?.Invoke();
@@ -538,7 +538,7 @@ namespace BranoLio {
                     }
                 } else {
                     onComplete?.Invoke();
-                    if (++timer >= count) {
+                    if (++completedCount >= count) {
                         Timer.Cancel(timerAction);
                         if (!isFinished) {
                             onFinished?.Invoke();
