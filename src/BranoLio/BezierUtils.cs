@@ -11,7 +11,7 @@ namespace BranoLio
     public class BezierUtils
     {
         //贝塞尔曲线计算公式
-        private static Vector3 CalculateCubicBezierPoint(float t, Vector3 p0, Vector3 p1, Vector3 p2)
+        private static Vector3 CalculateQuadraticBezierPoint(float t, Vector3 p0, Vector3 p1, Vector3 p2)
         {
             return (1 - t) * (1 - t) * p0 + 2 * (1 - t) * t * p1 + t * t * p2;
         }
@@ -24,7 +24,7 @@ namespace BranoLio
             {
                 // t runs i/segmentNum from i = 1, so the start point is left out: segmentNum 4
                 // gives t = 0.25, 0.5, 0.75 and 1, the last point being endPoint.
-                Vector3 point = CalculateCubicBezierPoint(i/(float)segmentNum, startPoint, controlPoint, endPoint);
+                Vector3 point = CalculateQuadraticBezierPoint(i/(float)segmentNum, startPoint, controlPoint, endPoint);
                 path[i - 1] = point;
             }
             return path;
