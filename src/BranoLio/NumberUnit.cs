@@ -96,7 +96,7 @@ namespace BranoLio
             {
                 if (num >= Math.Pow(10, 3 * i))
                 {
-                    return ((double)(num / Math.Pow(10, 3 * i))).ToString("0.##", CultureInfo.InvariantCulture) + suffixes[i - 1];
+                    return (num / Math.Pow(10, 3 * i)).ToString("0.##", CultureInfo.InvariantCulture) + suffixes[i - 1];
                 }
             }
 
@@ -113,7 +113,7 @@ namespace BranoLio
             {
                 if (num >= Math.Pow(10, 3 * i))
                 {
-                    num = float.Parse((((double)(num / Math.Pow(10, 3 * i))).ToString("0.##", CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
+                    num = float.Parse(((num / Math.Pow(10, 3 * i)).ToString("0.##", CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
                     return suffixes[i - 1];
                 }
             }

@@ -83,7 +83,7 @@ namespace BranoLio
                 // Converts screen pixels into canvas units, which needs the TTLoadingGame instance
                 // to have a RectTransform. Without one, GetComponent gives null and reading
                 // sizeDelta throws.
-                float scaleY = MonoSingleton<PrivaTix.TTLoadingGame>.Instance.GetComponent<RectTransform>().sizeDelta.y / Screen.height; ;
+                float scaleY = MonoSingleton<PrivaTix.TTLoadingGame>.Instance.GetComponent<RectTransform>().sizeDelta.y / Screen.height;
                 // Screen y grows upward, so the top gap is the screen top minus the safe-area top.
                 // For example, with a canvas height of 1200, a screen of 2400 and a safe yMax of
                 // 2300, scaleY is 0.5 and the result is 50.

@@ -147,7 +147,7 @@ namespace BranoLio
             DateTime datetime1 = ConvertUTCSecondToDateTime(day1);
             DateTime datetime2 = ConvertUTCSecondToDateTime(day2);
 
-            return (int)(datetime1.Date - datetime2.Date).Days;
+            return (datetime1.Date - datetime2.Date).Days;
         }
 
         public static long Day0(long utcSeconds)

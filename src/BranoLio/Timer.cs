@@ -783,7 +783,7 @@ namespace BranoLio {
             get {
                 // _hasAutoDestroyOwner separates "no owner given" from "owner destroyed", because
                 // both read as null at this point.
-                return _hasAutoDestroyOwner && ((UnityEngine.Object)_autoDestroyOwner == null);
+                return _hasAutoDestroyOwner && (_autoDestroyOwner == null);
             }
         }
         /// <summary>
