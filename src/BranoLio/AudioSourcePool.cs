@@ -122,8 +122,7 @@ namespace BranoLio
             // returned enabled and not paused.
             if (mItems.Count <= 0)
             {
-                var go = SoundManager.gameobject;
-                return go.AddComponent<AudioSource>();
+                return SoundManager.gameobject.AddComponent<AudioSource>();
             }
 
             // Takes the most recently returned source, leaving the oldest ones at the front where

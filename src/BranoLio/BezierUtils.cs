@@ -24,8 +24,7 @@ namespace BranoLio
             {
                 // t runs i/segmentNum from i = 1, so the start point is left out: segmentNum 4
                 // gives t = 0.25, 0.5, 0.75 and 1, the last point being endPoint.
-                Vector3 point = CalculateQuadraticBezierPoint(i/(float)segmentNum, startPoint, controlPoint, endPoint);
-                path[i - 1] = point;
+                path[i - 1] = CalculateQuadraticBezierPoint(i/(float)segmentNum, startPoint, controlPoint, endPoint);
             }
             return path;
         }

@@ -243,8 +243,7 @@ namespace BranoLio
         {
             // Truncates instead of rounding: 1.239 with point 2 gives "1.23".
             float mul = Mathf.Pow(10, point);
-            float retValue = ((int)(value * mul)) / mul;
-            return retValue.ToString("F" + point);
+            return (((int)(value * mul)) / mul).ToString("F" + point);
         }
 
     }

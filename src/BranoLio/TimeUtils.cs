@@ -183,8 +183,7 @@ namespace BranoLio
 
         public static DateTime ConvertUTCSecondToDateTime(long utcSeconds)
         {
-            DateTime dateTime = new DateTime(1970, 1, 1);
-            return dateTime.AddSeconds(utcSeconds);
+            return new DateTime(1970, 1, 1).AddSeconds(utcSeconds);
         }
 
 

@@ -820,8 +820,7 @@ namespace BranoLio {
                 if (findObjectOfType != null) {
                     Timer._manager = findObjectOfType;
                 } else {
-                    var timerManager = new GameObject("TimerManager");
-                    Timer._manager = timerManager.AddComponent<TimerManager>();
+                    Timer._manager = new GameObject("TimerManager").AddComponent<TimerManager>();
                 }
                 // DontDestroyOnLoad is applied to the root object. A found manager nested under
                 // another object therefore keeps that whole hierarchy alive across scene loads,
