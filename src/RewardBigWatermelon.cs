@@ -25,7 +25,7 @@ public class RewardBigWatermelon : MonoBehaviour
         Sequence seq = DOTween.Sequence();
         TweenerCore<Vector3, Vector3, VectorOptions> tweener1 = ShortcutExtensions.DOLocalMoveY(mEmojiTrans, originLocalY + 100f, 0.6f);
         TweenerCore<Vector3, Vector3, VectorOptions> tweener2 = ShortcutExtensions.DOLocalMoveY(mEmojiTrans, originLocalY - 200f, 0.9f);
-        TweenerCore<Vector3, Vector3, VectorOptions> tweener3 = ShortcutExtensions.DOLocalMoveY(mEmojiTrans, originLocalY + (float)Screen.height / 1.5f, 1.2f);
+        TweenerCore<Vector3, Vector3, VectorOptions> tweener3 = ShortcutExtensions.DOLocalMoveY(mEmojiTrans, originLocalY + Screen.height / 1.5f, 1.2f);
         seq.Append(tweener1).Append(tweener2).AppendInterval(1f)
             .Append(tweener3)
             .OnComplete(delegate

@@ -548,9 +548,9 @@ public class TTKlotskiController : Singleton<TTKlotskiController>
         if (smallerIndexTileList.Count == 3)
         {
             // 判断相邻
-            int dis1 = (int)Math.Abs(smallerIndexTileList[0].logicPos.x - smallerIndexTileList[1].logicPos.x) + (int)Math.Abs(smallerIndexTileList[0].logicPos.y - smallerIndexTileList[1].logicPos.y);
-            int dis2 = (int)Math.Abs(smallerIndexTileList[1].logicPos.x - smallerIndexTileList[2].logicPos.x) + (int)Math.Abs(smallerIndexTileList[1].logicPos.y - smallerIndexTileList[2].logicPos.y);
-            int dis3 = (int)Math.Abs(smallerIndexTileList[0].logicPos.x - smallerIndexTileList[2].logicPos.x) + (int)Math.Abs(smallerIndexTileList[0].logicPos.y - smallerIndexTileList[2].logicPos.y);
+            int dis1 = Math.Abs(smallerIndexTileList[0].logicPos.x - smallerIndexTileList[1].logicPos.x) + Math.Abs(smallerIndexTileList[0].logicPos.y - smallerIndexTileList[1].logicPos.y);
+            int dis2 = Math.Abs(smallerIndexTileList[1].logicPos.x - smallerIndexTileList[2].logicPos.x) + Math.Abs(smallerIndexTileList[1].logicPos.y - smallerIndexTileList[2].logicPos.y);
+            int dis3 = Math.Abs(smallerIndexTileList[0].logicPos.x - smallerIndexTileList[2].logicPos.x) + Math.Abs(smallerIndexTileList[0].logicPos.y - smallerIndexTileList[2].logicPos.y);
 
             if (dis1 + dis2 + dis3 <= 4)
             {

@@ -39,10 +39,10 @@ public class TTWatermelonGameView : MonoBehaviour
 
     private void AdjustFloorPos()
     {
-        if (1f * (float)Screen.height / (float)Screen.width < 1.8f)
+        if (1f * Screen.height / Screen.width < 1.8f)
         {
             Transform floor = base.transform.Find("Obtacle/Floor");
-            Vector3 floorPos = new Vector3(base.transform.localPosition.x, base.transform.localPosition.y - 1f * (float)Screen.height / 2f);
+            Vector3 floorPos = new Vector3(base.transform.localPosition.x, base.transform.localPosition.y - 1f * Screen.height / 2f);
             floor.localPosition = floorPos;
         }
     }
