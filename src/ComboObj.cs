@@ -25,8 +25,7 @@ public class ComboObj : MonoBehaviour
 
     void SetComboImage()
     {
-        Sprite comboImageIns = Resources.Load("Images/ZumaView/combo_" + comboCount, typeof(Sprite)) as Sprite;
-        mComboImage.sprite = comboImageIns;
+        mComboImage.sprite = Resources.Load("Images/ZumaView/combo_" + comboCount, typeof(Sprite)) as Sprite;
     }
 
     public void ShowAni()

@@ -108,8 +108,7 @@ public class MovingTile : MonoBehaviour
 
     void BeginMove()
     {
-        List<Vector3> ins = positionList;
-        transform.position = ins[0];
+        transform.position = positionList[0];
         isTileMove = true;
         Singleton<TTZumaController>.Instance.RefreshTilesMoveTimeScale();
         seq.PlayForward();

@@ -517,11 +517,9 @@ public class TTEmojiPuzzleController : Singleton<TTEmojiPuzzleController>
         //生成矩阵列表数据
         for (int i = 0; i < mMatchList.Count; i++)
         {
-            int petType = mMatchList[i];
-
             MatchGameObj temp = new MatchGameObj();
             temp.Init();
-            temp.typeIndex = petType;
+            temp.typeIndex = mMatchList[i];
             int arrLong = mMatchImageList[0].Count;
             temp.logicPos = new Vector2Int(i%arrLong, i/arrLong);
             mMatchGameObjList.Add(temp);

@@ -214,15 +214,13 @@ public class TTZumaController : Singleton<TTZumaController>
     {
         foreach (var item in tileList)
         {
-            Transform _trans = item.tileTrans;
-            SetTileSelectedBgActive(_trans, false);
+            SetTileSelectedBgActive(item.tileTrans, false);
         }
         foreach (var item in selectedTile)
         {
             if (tileList.IndexOf(item) != -1)
             {
-                Transform _trans = item.tileTrans;
-                SetTileSelectedBgActive(_trans, true);
+                SetTileSelectedBgActive(item.tileTrans, true);
             }
         }
     }
