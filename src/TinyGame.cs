@@ -446,56 +446,56 @@ public class TinyGame : MonoBehaviour
 
 	private List<int> GetWatermelonIndexList()
 	{
-		var venus = new List<int>();
-		venus.Add(8);
-		venus.Add(8);
-		venus.Add(9);
-		venus.Add(9);
-		venus.Add(8);
-		venus.Add(10);
-		venus.Add(9);
-		venus.Add(8);
-		venus.Add(9);
-		venus.Add(9);
-		return venus;
+		var indexList = new List<int>();
+		indexList.Add(8);
+		indexList.Add(8);
+		indexList.Add(9);
+		indexList.Add(9);
+		indexList.Add(8);
+		indexList.Add(10);
+		indexList.Add(9);
+		indexList.Add(8);
+		indexList.Add(9);
+		indexList.Add(9);
+		return indexList;
 	}
 
 	private void BuildWatermelon(int emojiIndex)
 	{
 		var waterSprite = (Resources.Load("Images/WatermelonGameView/icon_" + emojiIndex, typeof(Sprite))) as Sprite;
-		var WatermelonEmoji =
+		var emojiObj =
 			(UnityEngine.Object.Instantiate(Resources.Load("Prefabs/View/PlaygroundView/TinyWatermelonEmoji"))) as
 			GameObject;
-		WatermelonEmoji.transform.SetParent(mWatermelonExampleObj.transform.Find("Bg/Mask/TutorialArea"));
-		WatermelonEmoji.transform.GetComponent<Image>().sprite = waterSprite;
-		WatermelonEmoji.transform.GetComponent<Image>().SetNativeSize();
-		WatermelonEmoji.transform.GetComponent<TinyWatermelonEmoji>().InitComponent();
-		WatermelonEmoji.transform.GetComponent<TinyWatermelonEmoji>().EmojiIndex = emojiIndex;
-		WatermelonEmoji.transform.GetComponent<TinyWatermelonEmoji>().MergeAction = MergeEmoji;
-		WatermelonEmoji.transform.localScale = Vector3.zero;
+		emojiObj.transform.SetParent(mWatermelonExampleObj.transform.Find("Bg/Mask/TutorialArea"));
+		emojiObj.transform.GetComponent<Image>().sprite = waterSprite;
+		emojiObj.transform.GetComponent<Image>().SetNativeSize();
+		emojiObj.transform.GetComponent<TinyWatermelonEmoji>().InitComponent();
+		emojiObj.transform.GetComponent<TinyWatermelonEmoji>().EmojiIndex = emojiIndex;
+		emojiObj.transform.GetComponent<TinyWatermelonEmoji>().MergeAction = MergeEmoji;
+		emojiObj.transform.localScale = Vector3.zero;
 		var maskHeight = mWatermelonExampleObj.transform.GetComponent<RectTransform>().rect.height;
 		var localPos = mWatermelonExampleObj.transform.localPosition + new Vector3(0, maskHeight / 2.3f);
-		WatermelonEmoji.transform.localPosition = localPos;
-		WatermelonEmoji.transform.DOScale(Vector3.one * 0.3f, 0.2f);
+		emojiObj.transform.localPosition = localPos;
+		emojiObj.transform.DOScale(Vector3.one * 0.3f, 0.2f);
 		mWatermelons.Add(new WatermelonEmojiInfo()
 		{
 			emojiIndex = emojiIndex,
-			trans = WatermelonEmoji.transform,
+			trans = emojiObj.transform,
 		});
 		BuildWatermelonCount++;
 	}
 
 	public void MergeEmoji(Transform a, Transform b, int emojiIndex)
 	{
-		int aID_ = Math.Max(a.GetHashCode(), b.GetHashCode());
-		int bID_ = Math.Min(a.GetHashCode(), b.GetHashCode());
-		if (mMatchWatermelonIdList.Contains(aID_) || mMatchWatermelonIdList.Contains(bID_))
+		int id1 = Math.Max(a.GetHashCode(), b.GetHashCode());
+		int id2 = Math.Min(a.GetHashCode(), b.GetHashCode());
+		if (mMatchWatermelonIdList.Contains(id1) || mMatchWatermelonIdList.Contains(id2))
 		{
 			return;
 		}
 		
-		mMatchWatermelonIdList.Add(aID_);
-		mMatchWatermelonIdList.Add(bID_);
+		mMatchWatermelonIdList.Add(id1);
+		mMatchWatermelonIdList.Add(id2);
         
 		float newPosX = (a.localPosition.x + b.localPosition.x) / 2;
 		float newPosY = (a.localPosition.y + b.localPosition.y) / 2;
@@ -511,23 +511,23 @@ public class TinyGame : MonoBehaviour
 	private void BuildNewWatermelon(Vector3 localPos, int emojiIndex)
 	{
 		var waterSprite = (Resources.Load("Images/WatermelonGameView/icon_" + emojiIndex, typeof(Sprite))) as Sprite;
-		var WatermelonEmoji =
+		var emojiObj =
 			(UnityEngine.Object.Instantiate(Resources.Load("Prefabs/View/PlaygroundView/TinyWatermelonEmoji"))) as
 			GameObject;
-		WatermelonEmoji.transform.SetParent(mWatermelonExampleObj.transform.Find("Bg/Mask/TutorialArea"));
-		WatermelonEmoji.transform.GetComponent<Image>().sprite = waterSprite;
-		WatermelonEmoji.transform.GetComponent<Image>().SetNativeSize();
-		WatermelonEmoji.transform.GetComponent<TinyWatermelonEmoji>().InitComponent();
-		WatermelonEmoji.transform.GetComponent<TinyWatermelonEmoji>().EnableComponent();
-		WatermelonEmoji.transform.GetComponent<TinyWatermelonEmoji>().EmojiIndex = emojiIndex;
-		WatermelonEmoji.transform.GetComponent<TinyWatermelonEmoji>().MergeAction = MergeEmoji;
-		WatermelonEmoji.transform.localScale = Vector3.zero;
-		WatermelonEmoji.transform.localPosition = localPos;
-		WatermelonEmoji.transform.DOScale(Vector3.one * 0.3f, 0.2f);
+		emojiObj.transform.SetParent(mWatermelonExampleObj.transform.Find("Bg/Mask/TutorialArea"));
+		emojiObj.transform.GetComponent<Image>().sprite = waterSprite;
+		emojiObj.transform.GetComponent<Image>().SetNativeSize();
+		emojiObj.transform.GetComponent<TinyWatermelonEmoji>().InitComponent();
+		emojiObj.transform.GetComponent<TinyWatermelonEmoji>().EnableComponent();
+		emojiObj.transform.GetComponent<TinyWatermelonEmoji>().EmojiIndex = emojiIndex;
+		emojiObj.transform.GetComponent<TinyWatermelonEmoji>().MergeAction = MergeEmoji;
+		emojiObj.transform.localScale = Vector3.zero;
+		emojiObj.transform.localPosition = localPos;
+		emojiObj.transform.DOScale(Vector3.one * 0.3f, 0.2f);
 		mWatermelons.Insert(0, new WatermelonEmojiInfo()
 		{
 			emojiIndex = emojiIndex,
-			trans = WatermelonEmoji.transform,
+			trans = emojiObj.transform,
 		});
 	}
 
@@ -676,36 +676,36 @@ public class TinyGame : MonoBehaviour
 	private List<Vector3> GetLocalPos()
 	{
 		var rect = mZumaExampleObj.transform.GetComponent<RectTransform>().rect;
-		var venus1 = mZumaExampleObj.transform.localPosition + new Vector3(-rect.width / 2, -rect.height / 1.9f);
-		var venus2 = mZumaExampleObj.transform.localPosition + new Vector3(-rect.width / 2, rect.height / 2);
-		var venus3 = mZumaExampleObj.transform.localPosition + new Vector3(-rect.width / 6, rect.height / 2);
-		var venus4 = mZumaExampleObj.transform.localPosition + new Vector3(-rect.width / 6, -rect.height / 6);
-		var venus5 = mZumaExampleObj.transform.localPosition + new Vector3(rect.width / 4, -rect.height / 6);
-		var venus6 = mZumaExampleObj.transform.localPosition + new Vector3(rect.width / 4, -rect.height / 6);
-		var venus = new List<Vector3>();
-		venus.Add(venus1);
-		venus.Add(venus2);
-		venus.Add(venus3);
-		venus.Add(venus4);
-		venus.Add(venus5);
-		venus.Add(venus6);
-		return venus;
+		var pos1 = mZumaExampleObj.transform.localPosition + new Vector3(-rect.width / 2, -rect.height / 1.9f);
+		var pos2 = mZumaExampleObj.transform.localPosition + new Vector3(-rect.width / 2, rect.height / 2);
+		var pos3 = mZumaExampleObj.transform.localPosition + new Vector3(-rect.width / 6, rect.height / 2);
+		var pos4 = mZumaExampleObj.transform.localPosition + new Vector3(-rect.width / 6, -rect.height / 6);
+		var pos5 = mZumaExampleObj.transform.localPosition + new Vector3(rect.width / 4, -rect.height / 6);
+		var pos6 = mZumaExampleObj.transform.localPosition + new Vector3(rect.width / 4, -rect.height / 6);
+		var localPoss = new List<Vector3>();
+		localPoss.Add(pos1);
+		localPoss.Add(pos2);
+		localPoss.Add(pos3);
+		localPoss.Add(pos4);
+		localPoss.Add(pos5);
+		localPoss.Add(pos6);
+		return localPoss;
 	}
 
 	private List<int> GetEmojiList()
 	{
-		var venus = new List<int>();
-		venus.Add(1);
-		venus.Add(2);
-		venus.Add(5);
-		venus.Add(2);
-		venus.Add(1);
-		venus.Add(3);
-		venus.Add(5);
-		venus.Add(4);
-		venus.Add(6);
-		venus.Add(3);
-		return venus;
+		var emojiIndexes = new List<int>();
+		emojiIndexes.Add(1);
+		emojiIndexes.Add(2);
+		emojiIndexes.Add(5);
+		emojiIndexes.Add(2);
+		emojiIndexes.Add(1);
+		emojiIndexes.Add(3);
+		emojiIndexes.Add(5);
+		emojiIndexes.Add(4);
+		emojiIndexes.Add(6);
+		emojiIndexes.Add(3);
+		return emojiIndexes;
 	}
 
 	private IEnumerator BuildTiles()
@@ -724,14 +724,14 @@ public class TinyGame : MonoBehaviour
 
 		foreach (var info in mZumaTiles)
 		{
-			var mGameTiles = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/View/PlaygroundView/ZumaTutorialMovingTile")) as GameObject;
-			mGameTiles.transform.SetParent(tilesPrent);
-			mGameTiles.transform.localScale = Vector3.one;
-			mGameTiles.transform.localPosition = new Vector3(mGameTiles.transform.localPosition.x - 1000,
-				mGameTiles.transform.localPosition.y);
+			var tileObj = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/View/PlaygroundView/ZumaTutorialMovingTile")) as GameObject;
+			tileObj.transform.SetParent(tilesPrent);
+			tileObj.transform.localScale = Vector3.one;
+			tileObj.transform.localPosition = new Vector3(tileObj.transform.localPosition.x - 1000,
+				tileObj.transform.localPosition.y);
 			var emojiSp = (Resources.Load("Images/Tiles/" + GetEmojiPackageByIndex(info.emojiPackageIndex) + "/tile_" + info.emojiIndex, typeof(Sprite))) as Sprite;
-			mGameTiles.transform.Find("Emoji").GetComponent<Image>().sprite = emojiSp;
-            info.tileTrans = mGameTiles.transform;
+			tileObj.transform.Find("Emoji").GetComponent<Image>().sprite = emojiSp;
+            info.tileTrans = tileObj.transform;
 		}
 
 		var localPosList = new List<Vector3>
@@ -943,23 +943,23 @@ public class TinyGame : MonoBehaviour
 
 	private List<int> GetKlotskiEmojiList()
 	{
-		var venus = new List<int>();
-		venus.Add(1);
-		venus.Add(2);
-		venus.Add(1);
-		venus.Add(3);
-		venus.Add(3);
-		venus.Add(2);
-		venus.Add(4);
-		venus.Add(4);
-		venus.Add(4);
-		venus.Add(5);
-		venus.Add(5);
-		venus.Add(2);
-		venus.Add(1);
-		venus.Add(3);
-		venus.Add(5);
-		return venus;
+		var emojiIndexes = new List<int>();
+		emojiIndexes.Add(1);
+		emojiIndexes.Add(2);
+		emojiIndexes.Add(1);
+		emojiIndexes.Add(3);
+		emojiIndexes.Add(3);
+		emojiIndexes.Add(2);
+		emojiIndexes.Add(4);
+		emojiIndexes.Add(4);
+		emojiIndexes.Add(4);
+		emojiIndexes.Add(5);
+		emojiIndexes.Add(5);
+		emojiIndexes.Add(2);
+		emojiIndexes.Add(1);
+		emojiIndexes.Add(3);
+		emojiIndexes.Add(5);
+		return emojiIndexes;
 	}
 
 	private IEnumerator BuildKlotskiTutorial()
@@ -984,13 +984,13 @@ public class TinyGame : MonoBehaviour
 
 		for (int i = 0; i < mKlotskiTiles.Count; i++)
 		{
-			var mGameTiles = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/View/PlaygroundView/KlotskiTutorialTile")) as GameObject;
-			mGameTiles.transform.SetParent(tilesPrent);
-			mGameTiles.transform.localScale = Vector3.one;
-			mGameTiles.transform.localPosition = localPoss[i];
+			var tileObj = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/View/PlaygroundView/KlotskiTutorialTile")) as GameObject;
+			tileObj.transform.SetParent(tilesPrent);
+			tileObj.transform.localScale = Vector3.one;
+			tileObj.transform.localPosition = localPoss[i];
 			var emojiSp = (Resources.Load("Images/Tiles/" + GetEmojiPackageByIndex(mKlotskiTiles[i].emojiPackageIndex) + "/tile_" + mKlotskiTiles[i].emojiIndex, typeof(Sprite))) as Sprite;
-			mGameTiles.transform.GetComponent<Image>().sprite = emojiSp;
-            mKlotskiTiles[i].tileTrans = mGameTiles.transform;
+			tileObj.transform.GetComponent<Image>().sprite = emojiSp;
+            mKlotskiTiles[i].tileTrans = tileObj.transform;
 		}
 
 		var finger = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/View/PlaygroundView/Finger")) as GameObject;
