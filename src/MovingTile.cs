@@ -58,20 +58,19 @@ public class MovingTile : MonoBehaviour
     {
         showUpTimeGap = TimeGap;
         positionList = position;
-        List<Vector3> ins = position;
 
         Sequence t_seq = DOTween.Sequence();
 
         float t_speed =tileMoveSpeed;
-        for (int k = 1; k < ins.Count; k++)
+        for (int k = 1; k < position.Count; k++)
         {
-            Vector3 CurPos = ins[k - 1];
-            Vector3 NextPos = ins[k];
+            Vector3 CurPos = position[k - 1];
+            Vector3 NextPos = position[k];
             float t_time = ((CurPos - NextPos).magnitude) / t_speed;
 
             var move = transform.DOMove(NextPos, t_time).SetEase(Ease.Linear);
 
-            if (k == ins.Count - 2)
+            if (k == position.Count - 2)
             {
                 move.OnComplete(() =>
                 {
@@ -79,7 +78,7 @@ public class MovingTile : MonoBehaviour
                 });
             }
 
-            if (NextPos == ins.Last())
+            if (NextPos == position.Last())
             {
                 move.OnComplete(() =>
                 {

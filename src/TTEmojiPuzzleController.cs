@@ -517,12 +517,12 @@ public class TTEmojiPuzzleController : Singleton<TTEmojiPuzzleController>
         //生成矩阵列表数据
         for (int i = 0; i < mMatchList.Count; i++)
         {
-            MatchGameObj temp = new MatchGameObj();
-            temp.Init();
-            temp.typeIndex = mMatchList[i];
+            MatchGameObj matchGameObj = new MatchGameObj();
+            matchGameObj.Init();
+            matchGameObj.typeIndex = mMatchList[i];
             int arrLong = mMatchImageList[0].Count;
-            temp.logicPos = new Vector2Int(i%arrLong, i/arrLong);
-            mMatchGameObjList.Add(temp);
+            matchGameObj.logicPos = new Vector2Int(i%arrLong, i/arrLong);
+            mMatchGameObjList.Add(matchGameObj);
         }
         
         foreach (var line in mMatchImageEmojiPackageList)

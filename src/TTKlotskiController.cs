@@ -524,9 +524,9 @@ public class TTKlotskiController : Singleton<TTKlotskiController>
         eightDirPosList.Add(logicPos + new Vector2Int(0, -1));
         eightDirPosList.Add(logicPos + new Vector2Int(1, -1));
         
-        List<KlotskiTileInfo> smallerIndexTileList = new List<KlotskiTileInfo>();
+        List<KlotskiTileInfo> sameEmojiTileList = new List<KlotskiTileInfo>();
 
-        smallerIndexTileList.Add(tileList.Find(_c => _c.logicPos == logicPos));
+        sameEmojiTileList.Add(tileList.Find(_c => _c.logicPos == logicPos));
 
         foreach (var pos in eightDirPosList)
         {
@@ -536,27 +536,27 @@ public class TTKlotskiController : Singleton<TTKlotskiController>
 
                 if (tileInfo.emojiIndex == emojiIndex)
                 {
-                    smallerIndexTileList.Add(tileInfo);
+                    sameEmojiTileList.Add(tileInfo);
                 }
                 
-                if (smallerIndexTileList.Count == 3)
+                if (sameEmojiTileList.Count == 3)
                 {
                     break;
                 }
             }
         }
-        if (smallerIndexTileList.Count == 3)
+        if (sameEmojiTileList.Count == 3)
         {
             // 判断相邻
-            int dis1 = Math.Abs(smallerIndexTileList[0].logicPos.x - smallerIndexTileList[1].logicPos.x) + Math.Abs(smallerIndexTileList[0].logicPos.y - smallerIndexTileList[1].logicPos.y);
-            int dis2 = Math.Abs(smallerIndexTileList[1].logicPos.x - smallerIndexTileList[2].logicPos.x) + Math.Abs(smallerIndexTileList[1].logicPos.y - smallerIndexTileList[2].logicPos.y);
-            int dis3 = Math.Abs(smallerIndexTileList[0].logicPos.x - smallerIndexTileList[2].logicPos.x) + Math.Abs(smallerIndexTileList[0].logicPos.y - smallerIndexTileList[2].logicPos.y);
+            int dis1 = Math.Abs(sameEmojiTileList[0].logicPos.x - sameEmojiTileList[1].logicPos.x) + Math.Abs(sameEmojiTileList[0].logicPos.y - sameEmojiTileList[1].logicPos.y);
+            int dis2 = Math.Abs(sameEmojiTileList[1].logicPos.x - sameEmojiTileList[2].logicPos.x) + Math.Abs(sameEmojiTileList[1].logicPos.y - sameEmojiTileList[2].logicPos.y);
+            int dis3 = Math.Abs(sameEmojiTileList[0].logicPos.x - sameEmojiTileList[2].logicPos.x) + Math.Abs(sameEmojiTileList[0].logicPos.y - sameEmojiTileList[2].logicPos.y);
 
             if (dis1 + dis2 + dis3 <= 4)
             {
                 destoried = true;
                 
-                foreach (var info in smallerIndexTileList)
+                foreach (var info in sameEmojiTileList)
                 {
                     tileList.Remove(info);
                     info.tile.GetComponent<EventTrigger>().enabled = false;

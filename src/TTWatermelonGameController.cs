@@ -130,20 +130,20 @@ public class TTWatermelonGameController : Singleton<TTWatermelonGameController>
         }
         else if (buildEmojiCount < 10)
         {
-            float a = UnityEngine.Random.Range(0, 1f);
-            if (a < 0.3)
+            float roll = UnityEngine.Random.Range(0, 1f);
+            if (roll < 0.3)
             {
                 emojiIndex = 1;
             }
-            else if (a < 0.5)
+            else if (roll < 0.5)
             {
                 emojiIndex = 2;
             }
-            else if (a < 0.7)
+            else if (roll < 0.7)
             {
                 emojiIndex = 3;
             }
-            else if (a < 1)
+            else if (roll < 1)
             {
                 emojiIndex = 4;
             }
@@ -151,48 +151,48 @@ public class TTWatermelonGameController : Singleton<TTWatermelonGameController>
         }
         else if (buildEmojiCount < 30)
         {
-            float a = UnityEngine.Random.Range(0, 1f);
-            if (a < 0.3)
+            float roll = UnityEngine.Random.Range(0, 1f);
+            if (roll < 0.3)
             {
                 emojiIndex = 1;
             }
-            else if (a < 0.5)
+            else if (roll < 0.5)
             {
                 emojiIndex = 2;
             }
-            else if (a < 0.7)
+            else if (roll < 0.7)
             {
                 emojiIndex = 3;
             }
-            else if (a < 0.9)
+            else if (roll < 0.9)
             {
                 emojiIndex = 4;
             }
-            else if (a < 1)
+            else if (roll < 1)
             {
                 emojiIndex = 5;
             }
         }
         else
         {
-            float a = UnityEngine.Random.Range(0, 1f);
-            if (a < 0.15)
+            float roll = UnityEngine.Random.Range(0, 1f);
+            if (roll < 0.15)
             {
                 emojiIndex = 1;
             }
-            else if (a < 0.3)
+            else if (roll < 0.3)
             {
                 emojiIndex = 2;
             }
-            else if (a < 0.5)
+            else if (roll < 0.5)
             {
                 emojiIndex = 3;
             }
-            else if (a < 0.75)
+            else if (roll < 0.75)
             {
                 emojiIndex = 4;
             }
-            else if (a < 1)
+            else if (roll < 1)
             {
                 emojiIndex = 5;
             }
@@ -519,12 +519,12 @@ public class TTWatermelonGameController : Singleton<TTWatermelonGameController>
     //获取超越玩家占比
     public string GetSurpassedPlayerPercent()
     {
-        var a = curScore / (1200 * 1.0f);
-        if (a >= 1)
+        var ratio = curScore / (1200 * 1.0f);
+        if (ratio >= 1)
         {
-            a = 0.99f;
+            ratio = 0.99f;
         }
-        return ((int)System.Math.Round(a * 100)).ToString() + "%";
+        return ((int)System.Math.Round(ratio * 100)).ToString() + "%";
     }
 
     //获取奖励的金币数量
@@ -596,39 +596,39 @@ public class TTWatermelonGameController : Singleton<TTWatermelonGameController>
 
     private void RemoveAllEmoji_1_6()
     {
-        foreach (var a in AllWatermelons)
+        foreach (var info in AllWatermelons)
         {
-            if(a.trans ==null || a.trans.gameObject == null)
+            if(info.trans ==null || info.trans.gameObject == null)
             {
                 continue;
             }
 
-            a.trans.GetComponent<WatermelonEmoji>().ResetLineTime();
+            info.trans.GetComponent<WatermelonEmoji>().ResetLineTime();
         }
 
-        foreach (var a in AllWatermelons)
+        foreach (var info in AllWatermelons)
         {
-            if (a == AllWatermelons.Last())
+            if (info == AllWatermelons.Last())
             {
                 continue;
             }
 
-            if (a.emojiIndex <= 6)
+            if (info.emojiIndex <= 6)
             {
-                if (a.trans == null || a.trans.gameObject == null)
+                if (info.trans == null || info.trans.gameObject == null)
                 {
                     continue;
                 }
 
                 var delay = UnityEngine.Random.Range(0, 0.5f);
 
-                a.trans.GetComponent<WatermelonEmoji>().DestroyWatermelon(delay);
+                info.trans.GetComponent<WatermelonEmoji>().DestroyWatermelon(delay);
 
                 //合成西瓜液体动画
                 GameObject liquid = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/View/WatermelonGameView/MergeLiquid")) as GameObject;
                 liquid.transform.SetParent(mWatermelonTrans);
                 liquid.transform.localScale = Vector3.one;
-                liquid.transform.GetComponent<MergeLiquid>().PlayMergeLiquid(a.trans.localPosition, a.trans.GetComponent<RectTransform>().rect.size, delay);
+                liquid.transform.GetComponent<MergeLiquid>().PlayMergeLiquid(info.trans.localPosition, info.trans.GetComponent<RectTransform>().rect.size, delay);
             }
         }
 

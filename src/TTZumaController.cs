@@ -585,9 +585,9 @@ public class TTZumaController : Singleton<TTZumaController>
     Vector3 GetPositionByLogicPos(Vector2Int logicPos)
     {
         Transform lines = mGameParent.Find("Lines");
-        float offsetFailX = 126f;
+        float cellSize = 126f;
         Vector3 offset = new Vector3(-441f, -756f);
-        Vector3 pos = lines.localPosition + offset + new Vector3((logicPos.x - 1) * offsetFailX, (logicPos.y - 1) * offsetFailX);
+        Vector3 pos = lines.localPosition + offset + new Vector3((logicPos.x - 1) * cellSize, (logicPos.y - 1) * cellSize);
         pos = lines.TransformPoint(pos);
 
         return pos;

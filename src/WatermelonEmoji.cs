@@ -93,9 +93,9 @@ public class WatermelonEmoji : MonoBehaviour
         Sequence scaleSeq = DOTween.Sequence();
         Vector3 scaleSmall = new Vector3(0.6f, 1.5f, 1f);
         Vector3 scaleBig = new Vector3(1.5f, 0.6f, 1f);
-        int rotateIndex = UnityEngine.Random.Range(0, 360);
+        int rotateAngle = UnityEngine.Random.Range(0, 360);
 
-        transform.eulerAngles = new Vector3(0f, 0f, rotateIndex);
+        transform.eulerAngles = new Vector3(0f, 0f, rotateAngle);
         var scale1 = transform.DOScale(scaleSmall, 0.1f);
         var scale2 = transform.DOScale(scaleBig, 0.1f);
         var scale3 = transform.DOScale(Vector3.one, 0.1f);

@@ -68,16 +68,16 @@ public class ZumaTutorialMovingTile : MonoBehaviour
 
             var targetPos = list[i];
             var timer = (currentPos - targetPos).magnitude / tileMoveSpeed;
-            var tweenId = transform.DOLocalMove(targetPos, timer).SetEase(Ease.Linear);
+            var move = transform.DOLocalMove(targetPos, timer).SetEase(Ease.Linear);
             
             if (targetPos == list.Last())
             {
-                tweenId.OnComplete((() =>
+                move.OnComplete((() =>
                 {
                     TileDisppear();
                 }));
             }
-            seqTemp.Append(tweenId);
+            seqTemp.Append(move);
         }
         
         seqTemp.OnComplete(() =>
