@@ -61,7 +61,7 @@ public class TTEmojiPuzzleController : Singleton<TTEmojiPuzzleController>
         LoadGameData(currentLevelIndex);
     }
 
-    public void GetCoinParams(TextMeshProUGUI text, Image image)
+    public void SetCoinParams(TextMeshProUGUI text, Image image)
     {
         mCoinCountText = text;
         mCoinIcon = image;

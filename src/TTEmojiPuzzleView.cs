@@ -27,7 +27,7 @@ public class TTEmojiPuzzleView : MonoBehaviour
         SetParent();
         InitMatchObj();
         InitLevelText();
-        GetActionOnLevelFinish();
+        SetActionOnLevelFinish();
         InitProgressBar();
         InitCoinParams();
         InitController();
@@ -84,10 +84,10 @@ public class TTEmojiPuzzleView : MonoBehaviour
     {
         Singleton<TTEmojiPuzzleController>.Instance.ResetProgress();
         Singleton<TTEmojiPuzzleController>.Instance.ShowCoinFly = ShowAni;
-        Singleton<TTEmojiPuzzleController>.Instance.GetCoinParams(mCoinCountText, mCoinIcon);
+        Singleton<TTEmojiPuzzleController>.Instance.SetCoinParams(mCoinCountText, mCoinIcon);
     }
 
-    void GetActionOnLevelFinish()
+    void SetActionOnLevelFinish()
     {
         Singleton<TTEmojiPuzzleController>.Instance.OnFinishLevel = OnFinishLevel;
     }

@@ -135,7 +135,7 @@ public class TTPlaygroundController : Singleton<TTPlaygroundController>
         return vallue;
     }
 
-    public bool isKlotskiViewPlay()
+    public bool isKlotskiVideoPlay()
     {
         var vallue = false;
         if (TTUserDataController.Instance.UserLevelData.KlotskiPlayTimes == 1)
@@ -146,7 +146,7 @@ public class TTPlaygroundController : Singleton<TTPlaygroundController>
     }
 
 
-    public bool isWatermelonViewPlay()
+    public bool isWatermelonVideoPlay()
     {
         var vallue = false;
         if (TTUserDataController.Instance.UserLevelData.WatermelonPlayTimes == 1)

@@ -199,7 +199,7 @@ public class TinyGame : MonoBehaviour
 		{
 			mStartButton.GetComponent<Image>().sprite = unLaunchImage;
 		}
-		if (Singleton<TTPlaygroundController>.Instance.isKlotskiViewPlay())
+		if (Singleton<TTPlaygroundController>.Instance.isKlotskiVideoPlay())
 		{
 			mStartButton.GetComponent<Image>().sprite = videoImage;
 			mStartButton.transform.Find("VideoImage").gameObject.SetActive(true);
@@ -225,7 +225,7 @@ public class TinyGame : MonoBehaviour
 		}
 		if (Singleton<TTKlotskiController>.Instance.CanEnter())
 		{
-			if (Singleton<TTPlaygroundController>.Instance.isKlotskiViewPlay())
+			if (Singleton<TTPlaygroundController>.Instance.isKlotskiVideoPlay())
 			{
 				if (!MonoSingleton<TTAdsController>.Instance.IsRewardedVideoLoaded())
 				{
@@ -246,7 +246,7 @@ public class TinyGame : MonoBehaviour
 			}
 			ClosePlaygroundView();
 			RefreshNotEnoughTimes();
-			if (Singleton<TTPlaygroundController>.Instance.isKlotskiViewPlay())
+			if (Singleton<TTPlaygroundController>.Instance.isKlotskiVideoPlay())
 			{
 				mStartButton.GetComponent<Image>().sprite = videoImage;
 				mStartButton.transform.Find("VideoImage").gameObject.SetActive(true);
@@ -274,7 +274,7 @@ public class TinyGame : MonoBehaviour
 		switch (mItemIndex)
 		{
 			case 0:
-				if (Singleton<TTPlaygroundController>.Instance.isWatermelonViewPlay())
+				if (Singleton<TTPlaygroundController>.Instance.isWatermelonVideoPlay())
 				{
 					mStartButton.GetComponent<Image>().sprite = videoImage;
 					mStartButton.transform.Find("VideoImage").gameObject.SetActive(true);
@@ -290,7 +290,7 @@ public class TinyGame : MonoBehaviour
 				}
 				break;
 			case 2:
-				if (Singleton<TTPlaygroundController>.Instance.isKlotskiViewPlay())
+				if (Singleton<TTPlaygroundController>.Instance.isKlotskiVideoPlay())
 				{
 					mStartButton.GetComponent<Image>().sprite = videoImage;
 					mStartButton.transform.Find("VideoImage").gameObject.SetActive(true);
@@ -359,7 +359,7 @@ public class TinyGame : MonoBehaviour
 		{
 			mStartButton.GetComponent<Image>().sprite = unLaunchImage;
 		}
-		if (Singleton<TTPlaygroundController>.Instance.isWatermelonViewPlay())
+		if (Singleton<TTPlaygroundController>.Instance.isWatermelonVideoPlay())
 		{
 			mStartButton.GetComponent<Image>().sprite = videoImage;
 			mStartButton.transform.Find("VideoImage").gameObject.SetActive(true);
@@ -388,7 +388,7 @@ public class TinyGame : MonoBehaviour
 			ToastController.ShowToast(LocalizationManager.GetTermTranslation("关通关后解锁")+TTPlaygroundController.unlockWatermelonLevel);
 			return;
 		}
-		if (Singleton<TTPlaygroundController>.Instance.isWatermelonViewPlay())
+		if (Singleton<TTPlaygroundController>.Instance.isWatermelonVideoPlay())
 		{
 			if (!MonoSingleton<TTAdsController>.Instance.IsRewardedVideoLoaded())
 			{
@@ -412,7 +412,7 @@ public class TinyGame : MonoBehaviour
 		{
 			ClosePlaygroundView();
 			RefreshNotEnoughTimes();
-			if(Singleton<TTPlaygroundController>.Instance.isWatermelonViewPlay()){
+			if(Singleton<TTPlaygroundController>.Instance.isWatermelonVideoPlay()){
 				mStartButton.GetComponent<Image>().sprite = videoImage;
                 mStartButton.transform.Find("VideoImage").gameObject.SetActive(true);
                 mStartButton.transform.Find("StartGameText").gameObject.SetActive(false);
