@@ -845,36 +845,36 @@ public class TinyGame : MonoBehaviour
 
 	public string GetEmojiPackageByIndex(int index)
 	{
-		string tmpPack = "";
+		string packageName = "";
 		switch (index)
         {
             case 1:
-                tmpPack = "default";
+                packageName = "default";
                 break;
             case 2:
-                tmpPack = "fruits";
+                packageName = "fruits";
                 break;
             case 3:
-                tmpPack = "Japanese";
+                packageName = "Japanese";
                 break;
             case 4:
-                tmpPack = "foods";
+                packageName = "foods";
                 break;
             case 5:
-                tmpPack = "animals";
+                packageName = "animals";
                 break;
             case 6:
-                tmpPack = "sports";
+                packageName = "sports";
                 break;
             case 7:
-                tmpPack = "career";
+                packageName = "career";
                 break;
             case 8:
-                tmpPack = "transportation";
+                packageName = "transportation";
                 break;
         }
 
-		return tmpPack;
+		return packageName;
 	}
 
 	private void ResetZumaTutorial()
