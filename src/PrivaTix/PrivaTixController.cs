@@ -49,24 +49,24 @@ namespace PrivaTix
 
         public void GameChangeBg()
         {
-            var currLevel = Singleton<TTTopicController>.Instance.GetCurrentTopicIndex();
+            var currentTopic = Singleton<TTTopicController>.Instance.GetCurrentTopicIndex();
             var selectedTopic = Singleton<TTTopicController>.Instance.GetSelectedTopic();
 
             if (Singleton<TTTopicController>.Instance.IsUnlocked(selectedTopic))
             {
-                var mSelectedTopicimage =
+                var selectedTopicImage =
                     Resources.Load(Singleton<TTTopicController>.Instance.GetTopicPathByIndex(selectedTopic),
                         typeof(Sprite)) as Sprite;
 
-                mGameBgImage.GetComponent<Image>().sprite = mSelectedTopicimage;
+                mGameBgImage.GetComponent<Image>().sprite = selectedTopicImage;
             }
             else
             {
-                var mCurrentTopicimage =
-                    Resources.Load(Singleton<TTTopicController>.Instance.GetTopicPathByIndex(currLevel),
+                var currentTopicImage =
+                    Resources.Load(Singleton<TTTopicController>.Instance.GetTopicPathByIndex(currentTopic),
                         typeof(Sprite)) as Sprite;
 
-                mGameBgImage.GetComponent<Image>().sprite = mCurrentTopicimage;
+                mGameBgImage.GetComponent<Image>().sprite = currentTopicImage;
             }
         }
 

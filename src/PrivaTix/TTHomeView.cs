@@ -157,11 +157,11 @@ namespace PrivaTix
 
         public void SetPlaygroundButtonImage()
         {
-            Image tmp = mPlaygroundButton.transform.GetComponent<Image>();
+            Image playgroundButtonImage = mPlaygroundButton.transform.GetComponent<Image>();
             var WatermelonButtonBg = Resources.Load("Images/HomeView/playground_gray_bg", typeof(Sprite)) as Sprite;
             if (!Singleton<TTPlaygroundController>.Instance.IsWatermelonUnlock())
             {
-                tmp.sprite = WatermelonButtonBg;
+                playgroundButtonImage.sprite = WatermelonButtonBg;
             }
             
 

@@ -417,23 +417,23 @@ namespace PrivaTix
             {
                 var list = _mPuzzleTiles[key];
 
-                var groupList3 = list.GroupBy(timuji => timuji.GetName()).Where(t => t.Count() == 1).ToList();
-                var groupList2 = list.GroupBy(timuji => timuji.GetName()).Where(t => t.Count() == 2).ToList();
-                var groupList1 = list.GroupBy(timuji => timuji.GetName()).Where(t => t.Count() >= 3).ToList();
+                var groupOnes = list.GroupBy(timoji => timoji.GetName()).Where(t => t.Count() == 1).ToList();
+                var groupTwos = list.GroupBy(timoji => timoji.GetName()).Where(t => t.Count() == 2).ToList();
+                var groupThrees = list.GroupBy(timoji => timoji.GetName()).Where(t => t.Count() >= 3).ToList();
 
-                if (groupList3.Any())
+                if (groupOnes.Any())
                 {
-                    return groupList3.First().First();
+                    return groupOnes.First().First();
                 }
 
-                if (groupList2.Any())
+                if (groupTwos.Any())
                 {
-                    return groupList2.First().First();
+                    return groupTwos.First().First();
                 }
 
-                if (groupList1.Any())
+                if (groupThrees.Any())
                 {
-                    return groupList1.First().First();
+                    return groupThrees.First().First();
                 }
             }
             return null;
@@ -442,37 +442,37 @@ namespace PrivaTix
         public IEnumerable<TTEmojiTile> GetHintTiles()
         {
             //先从栈里找
-            var stackTimiojis = Singleton<TTStackController>.Instance.GetHintTile();
+            var stackTimojis = Singleton<TTStackController>.Instance.GetHintTile();
             var hintList = new List<TTEmojiTile>();
             
             var stackList = new List<TTEmojiTile>();
-            if (stackTimiojis != null) {
-                stackList = stackTimiojis.ToList();
+            if (stackTimojis != null) {
+                stackList = stackTimojis.ToList();
             }
          
             //棋盘里找 
-            int stackCount = 3 - stackList.Count;
-            TTEmojiTile targetTimiji;
+            int neededCount = 3 - stackList.Count;
+            TTEmojiTile targetTimoji;
             if (stackList.Any()) {
-                targetTimiji = stackList.First();
+                targetTimoji = stackList.First();
             }
             else {
-                targetTimiji = GetRandomHinTile();
+                targetTimoji = GetRandomHinTile();
             }
             
-            if (targetTimiji == null)
+            if (targetTimoji == null)
             {
                 return hintList;
             }
 
-            var stackTimijis = _mPuzzleTiles.Values.Reverse().SelectMany(list => list);
-            foreach (var timiji in stackTimijis)
+            var levelTimojis = _mPuzzleTiles.Values.Reverse().SelectMany(list => list);
+            foreach (var timoji in levelTimojis)
             {
-                if (hintList.Count >= stackCount)
+                if (hintList.Count >= neededCount)
                     break;
-                if (timiji.GetName().Equals(targetTimiji.GetName()))
+                if (timoji.GetName().Equals(targetTimoji.GetName()))
                 {
-                    hintList.Add(timiji);
+                    hintList.Add(timoji);
                 }
             }
             
@@ -490,10 +490,10 @@ namespace PrivaTix
         /// </summary>
         public void Clear()
         {
-            foreach (var gameObject in _mPuzzleTiles
-                .Values.SelectMany(connectMatchTiles => connectMatchTiles))
+            foreach (var tile in _mPuzzleTiles
+                .Values.SelectMany(list => list))
             {
-                ObjectPool.Instance.DisposeGameObject(gameObject.gameObject);
+                ObjectPool.Instance.DisposeGameObject(tile.gameObject);
             }
 
             _mPuzzleTiles.Clear();

@@ -136,18 +136,18 @@ namespace PrivaTix
 
         public void RemoveMatchedTiles()
         {
-            var tripleTiles = (from teaLink in _mTiles
-                group teaLink by teaLink.GetName()
+            var tripleTiles = (from stackTile in _mTiles
+                group stackTile by stackTile.GetName()
                 into tile
                 where tile.Count() >= 3
                 select tile).ToList();
-            foreach (var teaTiles in tripleTiles)
+            foreach (var toRemoveTiles in tripleTiles)
             {
                 var hasFinishMoveOtherTile = false;
-                if (teaTiles.Any(movingTile => movingTile.IsMoving())) continue;
+                if (toRemoveTiles.Any(movingTile => movingTile.IsMoving())) continue;
 
-                var actuallyMatchNeededCount = (teaTiles.Count()) / 3 * 3;
-                foreach (var tile in teaTiles)
+                var actuallyMatchNeededCount = (toRemoveTiles.Count()) / 3 * 3;
+                foreach (var tile in toRemoveTiles)
                 {
                     RemoveTile(tile);
                     tile.TutorialDisappear(() =>
