@@ -89,7 +89,7 @@ namespace PrivaTix
             //GA
             GameAnalytics.NewProgressionEvent(GAProgressionStatus.Complete, "World_01", "Stage_01", $"Level_{_mCurLevel}", GetLevelScore() );
             Server.Instance.ReportLevelSucceed("World_01","Stage_01",_mCurLevel);
-            var starCount = GetLevelStartCount();
+            var starCount = GetLevelStarCount();
             var levelStars = Singleton<TTUserDataController>.Instance.UserLevelData.LevelStars;
             if (levelStars.Keys.Contains(_mCurLevel)) {
                 if (levelStars[_mCurLevel] < starCount) {
@@ -519,7 +519,7 @@ namespace PrivaTix
         
         public int GetLevelBonus()
         {
-            var starCount = GetLevelStartCount();
+            var starCount = GetLevelStarCount();
             
             foreach (var bonus in _mLevelConfig.bonus.Where(bonus => bonus.stars == starCount)) {
                 return bonus.coins;
@@ -573,7 +573,7 @@ namespace PrivaTix
             _mGameStatus = status;
         }
         
-        public int GetLevelStartCount()
+        public int GetLevelStarCount()
         {
             return _mGameStatus.GetStarCount();
         }

@@ -71,7 +71,7 @@ namespace PrivaTix
 			wallPaperTweener = mWallPaperImg.transform.DOScale (localScale, STAR_SCALE);
 			wallPaperTweener.SetLoops (-1, LoopType.Yoyo);
 			wallPaperTweener.Play ();
-			int starCount = Singleton<TTLevelController> .Instance.GetLevelStartCount();
+			int starCount = Singleton<TTLevelController> .Instance.GetLevelStarCount();
 			StringBuilder sb = new StringBuilder(LocalizationManager.GetTermTranslation("LevelNum"));
 			mLevelText.text = sb.Append(TTUserDataController.Instance.UserLevelData.CurrentLevel - 1).ToString();;
 			Singleton<TTLevelController>.Instance.PauseGameProgress ();
