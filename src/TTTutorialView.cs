@@ -61,7 +61,7 @@ public class TTTutorialView : MonoBehaviour
 		Singleton<TTTutorialController>.Instance.Init();
 		Singleton<TTTutorialStackController>.Instance.Init();
 		Transform tilesCanvasTrans = mTilesCanvas.transform;
-		Singleton<TTTutorialController>.Instance.SetLayoutParant(tilesCanvasTrans);
+		Singleton<TTTutorialController>.Instance.SetLayoutParent(tilesCanvasTrans);
 	}
 
 	private void Start()

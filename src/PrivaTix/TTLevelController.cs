@@ -411,7 +411,7 @@ namespace PrivaTix
             }
         }
         
-        public TTEmojiTile GetRandomHinTile()
+        public TTEmojiTile GetRandomHintTile()
         {
             foreach (var key in _mPuzzleTiles.Keys.Reverse())
             {
@@ -457,7 +457,7 @@ namespace PrivaTix
                 targetTimoji = stackList.First();
             }
             else {
-                targetTimoji = GetRandomHinTile();
+                targetTimoji = GetRandomHintTile();
             }
             
             if (targetTimoji == null)

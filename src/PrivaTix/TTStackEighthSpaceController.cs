@@ -4,14 +4,14 @@ namespace PrivaTix
 {
     public class TTStackEighthSpaceController : Singleton<TTStackEighthSpaceController>
     {
-        public const int NnlockStackSpaceCostCoin = 300;
+        public const int UnlockStackSpaceCostCoin = 300;
         public void UnlockEighthSpace () {
             Singleton<TTUserDataController>.Instance.UserSettingData.IsStackSpaceUnlock = true;
             Singleton<TTUserDataController>.Instance.SaveData();
             Singleton<TTStackController>.Instance.UpdateUnlockEighthSpace();
         }
         public void UnlockEighthSpaceByCoins () {
-            Singleton<TTUserDataController>.Instance.UserBackPackData.UserCoin -= NnlockStackSpaceCostCoin;
+            Singleton<TTUserDataController>.Instance.UserBackPackData.UserCoin -= UnlockStackSpaceCostCoin;
             Singleton<TTUserDataController>.Instance.UserSettingData.IsStackSpaceUnlock = true;
             Singleton<TTUserDataController>.Instance.SaveData();
             Singleton<TTStackController>.Instance.UpdateUnlockEighthSpace();

@@ -72,7 +72,7 @@ namespace PrivaTix
         /// <summary>
         /// 注册父节点
         /// </summary>
-        public void SetLayoutParant(Transform trans)
+        public void SetLayoutParent(Transform trans)
         {
             _mParent = trans;
         }
@@ -305,7 +305,7 @@ namespace PrivaTix
             }
         }
         
-        public TTEmojiTile GetRandomHinTile()
+        public TTEmojiTile GetRandomHintTile()
         {
             // 从高层级开始检查
             foreach (var layerIdx in mTutorialTiles.Keys.Reverse()) 
@@ -354,7 +354,7 @@ namespace PrivaTix
             }
             else
             {
-                hintTile = GetRandomHinTile();
+                hintTile = GetRandomHintTile();
             }
 
             if (hintTile == null) 
