@@ -73,7 +73,7 @@ namespace PrivaTix
 			wallPaperTweener.Play ();
 			int starCount = Singleton<TTLevelController> .Instance.GetLevelStarCount();
 			StringBuilder sb = new StringBuilder(LocalizationManager.GetTermTranslation("LevelNum"));
-			mLevelText.text = sb.Append(TTUserDataController.Instance.UserLevelData.CurrentLevel - 1).ToString();;
+			mLevelText.text = sb.Append(TTUserDataController.Instance.UserLevelData.CurrentLevel - 1).ToString();
 			Singleton<TTLevelController>.Instance.PauseGameProgress ();
 			mStar1.gameObject.SetActive (false);
 			mStar2.gameObject.SetActive (false);

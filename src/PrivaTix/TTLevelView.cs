@@ -30,7 +30,7 @@ namespace PrivaTix
             _ = Singleton<TTLevelController>.Instance.GetLevelSummary().TotalViewableCount / 5;
 
             int levelGroupIdx = (idx / 5 - 1) + 1;
-            mLevelIndex = (int) (levelGroupIdx * 5 + idx % 5 + 1);
+            mLevelIndex = levelGroupIdx * 5 + idx % 5 + 1;
 
             mLevelNum.text = "" + mLevelIndex;
             int unlockedLevel = userLevelData.MaxUnlockLevel;
