@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
@@ -145,10 +144,10 @@ public class EmojiPackageButton : MonoBehaviour
             }
             else
             {
-                bool builddingGift = Singleton<TTEmojiPackageController>.Instance.IsEmojiPackageUnlockByIndex(buttonIndex);
-                if (builddingGift)
+                bool nowUnlocked = Singleton<TTEmojiPackageController>.Instance.IsEmojiPackageUnlockByIndex(buttonIndex);
+                if (nowUnlocked)
                 {
-                    IsUnlocked = builddingGift;
+                    IsUnlocked = nowUnlocked;
 
                     mButtonMask.GetComponent<Image>().sprite = mSelectedFrameSprite;
                     mButtonMask.gameObject.SetActive(true);

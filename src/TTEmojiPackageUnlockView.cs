@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using PrivaTix;
 using BranoLio;
-using PrivaTix;
 using I2.Loc;
 using BrameTo;
 using DG.Tweening;
@@ -26,8 +25,8 @@ public class TTEmojiPackageUnlockView : MonoBehaviour
     {
 
         TTUserSettingData settingData = Singleton<TTUserDataController>.Instance.UserSettingData;
-        string str = Singleton<TTEmojiPackageController>.Instance.GetSelectedEmojiPackage();
-        string package_path = "Images/EmojiPackageView/" + str;
+        string package_name = Singleton<TTEmojiPackageController>.Instance.GetSelectedEmojiPackage();
+        string package_path = "Images/EmojiPackageView/" + package_name;
         mPackageImage.GetComponent<Image>().sprite = Resources.Load(package_path, typeof(Sprite)) as Sprite;
 
         mCloseButton.onClick.AddListener(() =>
