@@ -64,7 +64,7 @@ public class RouletteController : Singleton<RouletteController>
     public string GetRewardDetailByType(RewardType type)
     {
         // Stays empty for any type not matched below.
-        string temp = "";
+        string detail = "";
 
         if (type == RewardType.Boost)
         {
@@ -72,35 +72,35 @@ public class RouletteController : Singleton<RouletteController>
             // Builds the localized item term plus a fixed ×10, the same 10 of each item that
             // RewardBoost grants; the coin branches below do the same with their amount, e.g.
             // Coin_300 gives the coin term followed by ×300.
-            temp = new StringBuilder(I2.Loc.LocalizationManager.GetTermTranslation("道具")).Append("×10").ToString();
+            detail = new StringBuilder(I2.Loc.LocalizationManager.GetTermTranslation("道具")).Append("×10").ToString();
         }
         else if (type == RewardType.Coin_200)
         {
 
-            temp = new StringBuilder(I2.Loc.LocalizationManager.GetTermTranslation("金币")).Append("×200").ToString();
+            detail = new StringBuilder(I2.Loc.LocalizationManager.GetTermTranslation("金币")).Append("×200").ToString();
         }
         else if (type == RewardType.Coin_300)
         {
 
-            temp = new StringBuilder(I2.Loc.LocalizationManager.GetTermTranslation("金币")).Append("×300").ToString();
+            detail = new StringBuilder(I2.Loc.LocalizationManager.GetTermTranslation("金币")).Append("×300").ToString();
         }
         else if (type == RewardType.Coin_1500)
         {
 
-            temp = new StringBuilder(I2.Loc.LocalizationManager.GetTermTranslation("金币")).Append("×1500").ToString();
+            detail = new StringBuilder(I2.Loc.LocalizationManager.GetTermTranslation("金币")).Append("×1500").ToString();
         }
         else if (type == RewardType.Coin_150)
         {
 
-            temp = new StringBuilder(I2.Loc.LocalizationManager.GetTermTranslation("金币")).Append("×150").ToString();
+            detail = new StringBuilder(I2.Loc.LocalizationManager.GetTermTranslation("金币")).Append("×150").ToString();
         }
         else if (type == RewardType.Coin_100)
         {
 
-            temp = new StringBuilder(I2.Loc.LocalizationManager.GetTermTranslation("金币")).Append("×100").ToString();
+            detail = new StringBuilder(I2.Loc.LocalizationManager.GetTermTranslation("金币")).Append("×100").ToString();
         }
 
-        return temp;
+        return detail;
     }
 
     /// <summary>
@@ -116,19 +116,19 @@ public class RouletteController : Singleton<RouletteController>
 
         var coinSprite = Resources.Load("Images/RouletteView/coin", typeof(Sprite)) as Sprite;
 
-        var tempSprite = coinSprite;
+        var sprite = coinSprite;
 
         // Only Boost gets the item sprite; every other type, including unlisted ones, shows coins.
         if (type == RewardType.Boost)
         {
-            tempSprite = boostSprite;
+            sprite = boostSprite;
         }
         else
         {
-            tempSprite = coinSprite;
+            sprite = coinSprite;
         }
 
-        return tempSprite;
+        return sprite;
     }
 
     /// <summary>
@@ -229,37 +229,37 @@ public class RouletteController : Singleton<RouletteController>
     /// <returns>The angle.</returns>
     public float GetAngle()
     {
-        // Stays 0 if temp is exactly 1.0, since the float Random.Range can return its max and no
+        // Stays 0 if roll is exactly 1.0, since the float Random.Range can return its max and no
         // branch below covers it; that is the same result as the 0-degree case.
         float result = 0.0f;
 
         // The cumulative thresholds set the odds: 0 degrees 5%, 60 20%, 120 15%, 180 5%, 240 25%,
         // 300 30%.
-        float temp = Random.Range(0.0f, 1.0f);
+        float roll = Random.Range(0.0f, 1.0f);
 
-        if (temp < 0.05)
+        if (roll < 0.05)
         {
             // The int Random.Range excludes its max, so every branch adds 3 or 4 full turns; e.g.
-            // temp 0.3 lands in the 120 branch and returns 1200 or 1560.
+            // roll 0.3 lands in the 120 branch and returns 1200 or 1560.
             result = 360 * Random.Range(3, 5);
         }
-        else if (temp < 0.25)
+        else if (roll < 0.25)
         {
             result = 60 + 360 * Random.Range(3, 5);
         }
-        else if (temp < 0.4)
+        else if (roll < 0.4)
         {
             result = 120 + 360 * Random.Range(3, 5);
         }
-        else if (temp < 0.45)
+        else if (roll < 0.45)
         {
             result = 180 + 360 * Random.Range(3, 5);
         }
-        else if (temp < 0.7)
+        else if (roll < 0.7)
         {
             result = 240 + 360 * Random.Range(3, 5);
         }
-        else if (temp < 1.0)
+        else if (roll < 1.0)
         {
             result = 300 + 360 * Random.Range(3, 5);
         }

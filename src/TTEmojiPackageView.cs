@@ -33,13 +33,13 @@ public class TTEmojiPackageView : MonoBehaviour
     private void InitEmojiButtons()
     {
         int max_package_count =8;
-        int temp_count = 0;
+        int button_count = 0;
         for (int r = 1; r < 4; r++)
         {
             for (int c = 1; c < 4; c++)
             {
-                temp_count++;
-                if (temp_count > max_package_count)
+                button_count++;
+                if (button_count > max_package_count)
                 {
                     break;
                 }

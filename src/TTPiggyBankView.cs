@@ -216,7 +216,7 @@ public class TTPiggyBankView : MonoBehaviour
     private void RefreshBtn()
     {
         Sprite videoSprite = Resources.Load("Images/Widgets/icon_by_hint", typeof(Sprite)) as Sprite;
-        Sprite doubleSprite = Resources.Load("Images/Widgets/icon_buy_recall", typeof(Sprite)) as Sprite;
+        Sprite receiveSprite = Resources.Load("Images/Widgets/icon_buy_recall", typeof(Sprite)) as Sprite;
         int videoTimes = TTUserDataController.Instance.UserBackPackData.PiggyBankVideoTimes;
         mCurPiggyCoinText.GetComponent<TextMeshProUGUI>().text = videoTimes.ToString();
         mCurDoublePiggyCoinText.GetComponent<TextMeshProUGUI>().text = videoTimes.ToString();
@@ -229,7 +229,7 @@ public class TTPiggyBankView : MonoBehaviour
         }
         else
         {
-            mVideoOrReceiveButton.GetComponent<Image>().sprite = doubleSprite;
+            mVideoOrReceiveButton.GetComponent<Image>().sprite = receiveSprite;
             mCurVideoImage.gameObject.SetActive(false);
             mCanReceiveCurText.gameObject.SetActive(true);
         }
@@ -241,7 +241,7 @@ public class TTPiggyBankView : MonoBehaviour
         }
         else
         {
-            mDoubleButton.GetComponent<Image>().sprite = doubleSprite;
+            mDoubleButton.GetComponent<Image>().sprite = receiveSprite;
             mDoubleVideoImage.gameObject.SetActive(false);
             mCanReceiveDoubleText.gameObject.SetActive(true);
         }
@@ -253,7 +253,7 @@ public class TTPiggyBankView : MonoBehaviour
         }
         else
         {
-            mFiveTimesButton.GetComponent<Image>().sprite = doubleSprite;
+            mFiveTimesButton.GetComponent<Image>().sprite = receiveSprite;
             mFiveTimesVideoImage.gameObject.SetActive(false);
             mCanReceiveFiveTimesText.gameObject.SetActive(true);
         }

@@ -12,22 +12,22 @@ public class TTTryWallPaperController : Singleton<TTTryWallPaperController>
     public int GetTryWallPaper()
     {
         int topicCount = Singleton<TTTopicController>.Instance.GetCurrentTopicCount();
-        List<int> unlockTopicIndex = new List<int>();
+        List<int> lockedTopicIndex = new List<int>();
         for (int i = 2; i <= topicCount; i++)
         {
             if (!Singleton<TTTopicController>.Instance.IsUnlocked(i))
             {
-                unlockTopicIndex.Add(i);
+                lockedTopicIndex.Add(i);
             }
         }
 
-        int res = 1;
-        if (unlockTopicIndex.Count != 0)
+        int wallPaperIndex = 1;
+        if (lockedTopicIndex.Count != 0)
         {
-            int idx = new System.Random().Next(unlockTopicIndex.Count);
-            res = unlockTopicIndex[idx];
+            int idx = new System.Random().Next(lockedTopicIndex.Count);
+            wallPaperIndex = lockedTopicIndex[idx];
         }
-        return res;
+        return wallPaperIndex;
     }
 
     // 可以试用壁纸
@@ -35,8 +35,8 @@ public class TTTryWallPaperController : Singleton<TTTryWallPaperController>
     {
         if (tryWallPaper.ContainsKey(currentLevel))
         {
-            int previewIndex = tryWallPaper[currentLevel];
-            Singleton<TTTopicController>.Instance.LockTopic(previewIndex);
+            int previousIndex = tryWallPaper[currentLevel];
+            Singleton<TTTopicController>.Instance.LockTopic(previousIndex);
         }
 
         tryWallPaper[currentLevel] = index;

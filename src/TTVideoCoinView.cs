@@ -61,13 +61,13 @@ public class TTVideoCoinView : MonoBehaviour
 					{
 						Singleton<TTUserDataController>.Instance.UserBackPackData.UserCoin += 100;
 						Singleton<TTUserDataController>.Instance.SaveData();
-						Vector3 v3 = mConfirmButton.transform.position;
-						Transform transform = TTWindowController.GetView(TTViewNameConst.TT_HOME_VIEW).transform;
-						if (transform != null)
+						Vector3 startPos = mConfirmButton.transform.position;
+						Transform homeView = TTWindowController.GetView(TTViewNameConst.TT_HOME_VIEW).transform;
+						if (homeView != null)
 						{
-							TextMeshProUGUI text = transform.Find("Bg/Content/balanceButton/balance_text").GetComponent<TextMeshProUGUI>();
-							Transform target = transform.Find("Bg/Content/balanceButton/coin_img");
-							CoinAnimationController.CoinFlyAnim(text, target, v3, Singleton<TTUserDataController>.Instance.UserBackPackData.UserCoin, 0);
+							TextMeshProUGUI text = homeView.Find("Bg/Content/balanceButton/balance_text").GetComponent<TextMeshProUGUI>();
+							Transform target = homeView.Find("Bg/Content/balanceButton/coin_img");
+							CoinAnimationController.CoinFlyAnim(text, target, startPos, Singleton<TTUserDataController>.Instance.UserBackPackData.UserCoin, 0);
 						}
 						TTWindowController.CloseView(TTViewNameConst.TT_VIDEO_COIN_VIEW);
 					});
