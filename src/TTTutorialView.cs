@@ -60,8 +60,7 @@ public class TTTutorialView : MonoBehaviour
 	{
 		Singleton<TTTutorialController>.Instance.Init();
 		Singleton<TTTutorialStackController>.Instance.Init();
-		Transform tilesCanvasTrans = mTilesCanvas.transform;
-		Singleton<TTTutorialController>.Instance.SetLayoutParent(tilesCanvasTrans);
+		Singleton<TTTutorialController>.Instance.SetLayoutParent(mTilesCanvas.transform);
 	}
 
 	private void Start()

@@ -32,7 +32,7 @@ public class TTUnlockStackSpaceView : MonoBehaviour
 		InitButtons();
 		int curCoin = TTUserDataController.Instance.UserBackPackData.UserCoin;
 		StringBuilder sb = new StringBuilder();
-		if (curCoin < 300)
+		if (curCoin < TTStackEighthSpaceController.UnlockStackSpaceCostCoin)
 		{
 			sb.Append("<color=#DE412C>");
 			sb.Append(curCoin);
@@ -61,7 +61,7 @@ public class TTUnlockStackSpaceView : MonoBehaviour
 		mPurchaseButton.onClick.AddListener(delegate
 		{
 			TTSoundController.PlayButtonClick();
-			if (TTUserDataController.Instance.UserBackPackData.UserCoin < 300)
+			if (TTUserDataController.Instance.UserBackPackData.UserCoin < TTStackEighthSpaceController.UnlockStackSpaceCostCoin)
 			{
 				ToastController.ShowToast(LocalizationManager.GetTermTranslation("金币不足"));
 			}
